@@ -171,25 +171,25 @@ public class backpack : MonoBehaviour
 		if (GameObject.FindGameObjectsWithTag("tut").Length == 0 && warmth < 50 && cold_before == false) {
 			cold_before = true;
 			GameObject splash_screen2 = new GameObject ();
-			Component a2 = splash_screen2.AddComponent("alert");
+			Component a2 = splash_screen2.AddComponent("splash_screen_script");
 			splash_screen2.transform.tag = "tut";
-			((alert)a2.GetComponent("alert")).splash_texture = tut_need_coat;	
+			((splash_screen_script)a2.GetComponent("splash_screen_script")).splash_texture = tut_need_coat;	
 		}
 		
 		if (GameObject.FindGameObjectsWithTag("tut").Length == 0 && warmth < 5 && froze_before == false) {
 			GameObject splash_screen = new GameObject ();
 			froze_before = true;
-			Component a = splash_screen.AddComponent("alert");
+			Component a = splash_screen.AddComponent("splash_screen_script");
 			splash_screen.transform.tag = "tut";
-			((alert)a.GetComponent("alert")).splash_texture = tut_froze;	
+			((splash_screen_script)a.GetComponent("splash_screen_script")).splash_texture = tut_froze;	
 		}
 		
 		if (GameObject.FindGameObjectsWithTag("tut").Length == 0 && stamina < 90 && eat_before == false) {
 			GameObject splash_screen3 = new GameObject ();
 			eat_before = true;
-			Component a3 = splash_screen3.AddComponent("alert");
+			Component a3 = splash_screen3.AddComponent("splash_screen_script");
 			splash_screen3.transform.tag = "tut";
-			((alert)a3.GetComponent("alert")).splash_texture = tut_eat;	
+			((splash_screen_script)a3.GetComponent("splash_screen_script")).splash_texture = tut_eat;	
 		}
 		
 		//open 
@@ -197,7 +197,7 @@ public class backpack : MonoBehaviour
 				stamina = Mathf.Min (stamina + 30, max_stamina);
 				warmth = Mathf.Min (warmth + 10, max_warmth);
 				meat -= 1;
-				PlayerPrefs.SetInt("meat", (int)skins);
+				PlayerPrefs.SetInt("meat", (int)meat);
 		}
 		if (Input.GetKeyUp("q")) if (stamina < 99 || warmth < 99) if (meat2 > 0 && on==false) {
 				stamina = Mathf.Min (stamina + 30, max_stamina);
@@ -205,7 +205,7 @@ public class backpack : MonoBehaviour
 				// Eating with the coat off lowers both meat and meat2.
 				meat -= 1;
 				meat2--;
-				PlayerPrefs.SetInt("meat", (int)skins);
+				PlayerPrefs.SetInt("meat", (int)meat);
 		}
 	}
 

@@ -228,7 +228,7 @@ public class biomeGenerator : MonoBehaviour
             {
                 for (int j = 0; j < 15; j++)
                 {
-                    Vector2 d = (biomes[i, j].position - (Vector2)transform.position);
+                    Vector2 d = (biomes[i, j].position - new Vector2(transform.position.x, transform.position.z));
                     if(d.sqrMagnitude < fd)
                     {
                         fd = d.sqrMagnitude;

@@ -20,7 +20,7 @@ public class simple_movement_script : MonoBehaviour
     public float stab_range = 5;
     public float throw_range = 100;
     public float throw_timer = 0;
-    public static AudioClip step_snd;
+    public AudioClip step_snd;
     public int step;
     public static bool fire_shown;
     public Texture tut_fire;
@@ -176,9 +176,9 @@ public class simple_movement_script : MonoBehaviour
             {
                 var alert_area = new GameObject();
                 fire_shown = true;
-                var alert = alert_area.AddComponent( "alert" );
+                var alert = alert_area.AddComponent( "splash_screen_script" );
                 alert_area.transform.tag = "tut";
-                alert.GetComponent<alert>().splash_texture = tut_fire;
+                alert.GetComponent<splash_screen_script>().splash_texture = tut_fire;
             }
 
         }

@@ -28,7 +28,7 @@ public class spawner:MonoBehaviour
         timer -= Time.deltaTime;
         // Dormancy ends when the year reaches year_to_produce. Filling up in year 3 with 2 dormant
         // years resumes spawning in year 5.
-        if ( ( time_keeper_script.year >= year_to_produce ) && ( spawned == max_spawned ) )
+        if ( ( screen_fade_script.year >= year_to_produce ) && ( spawned == max_spawned ) )
         {
             spawned = 0;
             timer = average_spawn_time + Random.Range( -random_spawn_time, random_spawn_time );
@@ -37,7 +37,7 @@ public class spawner:MonoBehaviour
         {
             spawned++;
             if ( spawned == max_spawned )
-                year_to_produce = time_keeper_script.year + years_to_go_dormant;
+                year_to_produce = screen_fade_script.year + years_to_go_dormant;
 
             // Picks a random angle of up to a full turn and a distance up to range, lifted by
             // yoffset.

@@ -21,10 +21,10 @@ public class spear_script : MonoBehaviour
 
     public virtual void Start()
     {
-        // Points the spear at mouse_follow.aim_point. Resetting range ends the charge.
+        // Points the spear at aim_mouse_follow.aim_point. Resetting range ends the charge.
         audio.PlayOneShot( throw_snd, 1 );
-        var rot = Quaternion.LookRotation( mouse_follow.aim_point - transform.position );
-        var direction = mouse_follow.aim_point - transform.position;
+        var rot = Quaternion.LookRotation( aim_mouse_follow.aim_point - transform.position );
+        var direction = aim_mouse_follow.aim_point - transform.position;
         direction.Normalize();
         transform.forward = direction;
         simple_movement_script.range = 0;

@@ -32,9 +32,9 @@ public class time_keeper_script : MonoBehaviour
         {
             var alert_area = new GameObject();
             map_shown = true;
-            var alert = alert_area.AddComponent( "alert" );
+            var alert = alert_area.AddComponent( "splash_screen_script" );
             alert_area.transform.tag = "tut";
-            alert.GetComponent<alert>().splash_texture = tut_map;
+            alert.GetComponent<splash_screen_script>().splash_texture = tut_map;
         }
         
 

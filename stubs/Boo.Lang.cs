@@ -1,0 +1,65 @@
+// Stand-in for Boo.Lang, the runtime helpers that compiled UnityScript calls: not the real library,
+// written from what src/ calls.
+using System;
+using System.Reflection;
+
+namespace Boo.Lang
+{
+	[AttributeUsage(AttributeTargets.Method)]
+	public class DuckTypedAttribute : Attribute { }
+}
+
+namespace Boo.Lang.Runtime
+{
+	public static class RuntimeServices
+	{
+		public static object InvokeBinaryOperator(string operatorName, object lhs, object rhs)
+		{
+			dynamic a = lhs, b = rhs;
+			switch (operatorName)
+			{
+				case "op_Addition": return a + b;
+				case "op_Subtraction": return a - b;
+				case "op_Multiply": return a * b;
+				case "op_Modulus": return a % b;
+				case "op_LessThan": return a < b;
+				case "op_LessThanOrEqual": return a <= b;
+				case "op_GreaterThan": return a > b;
+				case "op_GreaterThanOrEqual": return a >= b;
+			}
+			throw new MissingMethodException(operatorName);
+		}
+
+		public static object InvokeUnaryOperator(string operatorName, object operand)
+		{
+			if (operatorName != "op_UnaryNegation") throw new MissingMethodException(operatorName);
+			return -(dynamic)operand;
+		}
+
+		public static bool ToBool(object value)
+		{
+			if (value == null) return false;
+			if (value is bool) return (bool)value;
+			if (value is IConvertible && !(value is string)) return Convert.ToDouble(value) != 0;
+			return true;
+		}
+
+		public static float UnboxSingle(object value) { return Convert.ToSingle(value); }
+
+		public static bool EqualityOperator(object lhs, object rhs)
+		{
+			if (lhs is IConvertible && rhs is IConvertible && !(lhs is string) && !(rhs is string)) return Convert.ToDouble(lhs) == Convert.ToDouble(rhs);
+			return Equals(lhs, rhs);
+		}
+
+		// On a boxed struct the box itself is changed.
+		public static void SetProperty(object target, string name, object value)
+		{
+			var type = target.GetType();
+			var property = type.GetProperty(name);
+			if (property != null) { property.SetValue(target, Convert.ChangeType(value, property.PropertyType)); return; }
+			var field = type.GetField(name);
+			field.SetValue(target, Convert.ChangeType(value, field.FieldType));
+		}
+	}
+}
