@@ -185,7 +185,7 @@ namespace UnityEngine
 			for (var t = from.GetType(); t != typeof(Component); t = t.BaseType)
 				foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
-					if (f.IsNotSerialized || f.IsInitOnly || !(f.IsPublic || t.Assembly == typeof(Host).Assembly)) continue;
+					if ((f.Attributes & FieldAttributes.NotSerialized) != 0 || f.IsInitOnly || !(f.IsPublic || t.Assembly == typeof(Host).Assembly)) continue;
 					var value = f.GetValue(from);
 					Object mapped;
 					if (value is Object && map.TryGetValue((Object)value, out mapped)) value = mapped;

@@ -38,6 +38,11 @@ public abstract class SceneTest
 		return g;
 	}
 
+	protected static void Near(double expected, double actual, double tolerance = 0.05)
+	{
+		Assert.InRange(actual, expected - tolerance, expected + tolerance);
+	}
+
 	protected static Texture2D Tex(string name) { return new Texture2D(1, 1) { name = name }; }
 	protected static AudioClip Clip(string name) { return new AudioClip { name = name, length = 1 }; }
 	protected static int Count(string tag) { return GameObject.FindGameObjectsWithTag(tag).Length; }
