@@ -40,7 +40,7 @@ namespace UnityEngine
 			Input.held.Clear(); Input.down.Clear(); Input.up.Clear(); pressed.Clear(); released.Clear();
 			Input.mousePosition = new Vector3(Screen.width / 2, Screen.height / 2, 0);
 			Drawn.Clear(); Heard.Clear();
-			levelToLoad = null;
+			levelToLoad = Application.loadedLevelName = null;
 		}
 
 		public static void Prefab(GameObject prefab)

@@ -43,6 +43,12 @@ public abstract class SceneTest
 		Assert.InRange(actual, expected - tolerance, expected + tolerance);
 	}
 
+	/// <summary>Sets a script's private field, such as a random offset its Start rolled.</summary>
+	protected static void Set(object script, string field, object value)
+	{
+		script.GetType().GetField(field, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(script, value);
+	}
+
 	protected static Texture2D Tex(string name) { return new Texture2D(1, 1) { name = name }; }
 	protected static AudioClip Clip(string name) { return new AudioClip { name = name, length = 1 }; }
 	protected static int Count(string tag) { return GameObject.FindGameObjectsWithTag(tag).Length; }
