@@ -1,6 +1,8 @@
+using System;
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using Object = UnityEngine.Object;
 
 public class WorldTests : SceneTest
 {
@@ -73,5 +75,75 @@ public class WorldTests : SceneTest
 			Host.Frame(0.02f);
 			Assert.Equal(pair.Item2, backpack.cold_factor);
 		}
+	}
+
+	[Fact]
+	public void W3_TheSpawnerFillsUpThenSleepsUntilTheYearComes()
+	{
+		var s = Make("Untagged", new Vector3(50, 0, 50), typeof(spawner)).GetComponent<spawner>();
+		s.average_spawn_time = 1; s.random_spawn_time = 0; s.max_spawned = 2; s.yoffset = 1; s.years_to_go_dormant = 2;
+		s.enemy_prefab = Prefab("yak");
+		Host.Run(1.1f);
+		Assert.Equal(1, Count("yak"));
+		Host.Run(5);
+		Assert.Equal(2, Count("yak"));
+		screen_fade_script.year = 2;
+		Host.Run(2);
+		Assert.Equal(2, Count("yak"));
+		screen_fade_script.year = 3;
+		Host.Run(1.1f);
+		Assert.Equal(3, Count("yak"));
+		foreach (var yak in GameObject.FindGameObjectsWithTag("yak"))
+		{
+			Assert.Equal(1, yak.transform.position.y);
+			Assert.InRange(new Vector2(yak.transform.position.x - 50, yak.transform.position.z - 50).magnitude, 0, 10.001f);
+		}
+	}
+
+	[Fact]
+	public void W4_TheEndOfTheDayDimsAndChillsAndTheMorningUndoesIt()
+	{
+		var keeper = Make("Untagged", Vector3.zero, typeof(ParticleSystem), typeof(time_keeper_script));
+		keeper.GetComponent<time_keeper_script>().tut_map = Tex("tut_map");
+		var lamp = Make("light", Vector3.zero, typeof(Light)).GetComponent<Light>();
+		Host.Frame(0.02f);
+		Assert.Equal(1, Count("tut"));
+		Assert.True(Drawn("tut_map"));
+		Object.Destroy(GameObject.FindWithTag("tut"));
+		Host.Run(254, 1);
+		Assert.Equal(0, Count("tut"));
+		Assert.Equal(1, backpack.cold_factor, 3);
+		Host.Run(46, 1);
+		Near(Math.Pow(1.05, 46), backpack.cold_factor, 0.01);
+		Near(Math.Pow(1.001, -46), lamp.intensity, 0.0001);
+		Assert.True(RenderSettings.fogEndDistance < 290);
+		Host.Run(50, 1);
+		Near(1.05 * 1.05, backpack.cold_factor, 0.01);
+		Near(Math.Pow(1.001, -2), lamp.intensity, 0.0001);
+	}
+
+	[Fact]
+	public void W5_AYearTakesTheWinterFoodOnlyWhenThereIsMoreAndFadesToWhiteAndBack()
+	{
+		var fade = Make("Untagged", Vector3.zero, typeof(GUITexture), typeof(screen_fade_script));
+		fade.GetComponent<screen_fade_script>().time_factor = 0.25f;
+		var screen = fade.GetComponent<GUITexture>();
+		Assert.Equal(1200, screen.pixelInset.width);
+		backpack.meat = 25;
+		Host.Run(2);
+		Assert.Equal(0, screen.color.a);
+		Host.Run(2.1f);
+		Assert.Equal(2, screen_fade_script.year);
+		Assert.Equal(15, backpack.meat);
+		float peak = 0;
+		for (int i = 0; i < 80; i++) { Host.Frame(0.02f); peak = Math.Max(peak, screen.color.a); }
+		Assert.True(peak >= 0.9f);
+		Host.Run(1.6f);
+		Assert.Equal(0, screen.color.a);
+		backpack.meat = 10;
+		Host.Run(1);
+		Assert.Equal(2, screen_fade_script.year);
+		Assert.Equal(10, backpack.meat);
+		Assert.True(screen.color.a > 0.1f);
 	}
 }
