@@ -26,6 +26,7 @@ namespace UnityEngine
 		static readonly List<Tuple<Object, double>> dying = new List<Tuple<Object, double>>();
 		static readonly List<Routine> routines = new List<Routine>();
 		static readonly HashSet<string> pressed = new HashSet<string>(), released = new HashSet<string>();
+		static readonly Dictionary<Tuple<Type, string, int>, MethodInfo> messages = new Dictionary<Tuple<Type, string, int>, MethodInfo>();
 		internal static double time;
 		internal static string levelToLoad;
 
@@ -127,10 +128,12 @@ namespace UnityEngine
 		internal static void Send(Component target, string message, params object[] args)
 		{
 			if (target.destroyed || target.gameObject.destroyed) return;
-			MethodInfo method = null;
-			for (var t = target.GetType(); method == null && t != typeof(MonoBehaviour) && t != null; t = t.BaseType)
-				method = t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
-					.FirstOrDefault(m => m.Name == message && m.GetParameters().Length == args.Length);
+			var key = Tuple.Create(target.GetType(), message, args.Length);
+			MethodInfo method;
+			if (!messages.TryGetValue(key, out method))
+				for (var t = target.GetType(); method == null && t != typeof(MonoBehaviour) && t != null; t = t.BaseType)
+					messages[key] = method = t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
+						.FirstOrDefault(m => m.Name == message && m.GetParameters().Length == args.Length);
 			if (method == null) return;
 			try
 			{
