@@ -162,6 +162,7 @@ namespace UnityEngine
 			{
 				dying.Remove(d);
 				var g = d.Item1 as GameObject;
+				if (g != null && g.transform.parent != null) g.transform.parent.children.Remove(g.transform);
 				if (g != null) Remove(g);
 				else if (d.Item1 is Component) { d.Item1.destroyed = true; ((Component)d.Item1).gameObject.components.Remove((Component)d.Item1); }
 				else d.Item1.destroyed = true;
@@ -172,7 +173,7 @@ namespace UnityEngine
 			g.destroyed = true;
 			scene.Remove(g);
 			foreach (var c in g.components) c.destroyed = true;
-			foreach (var child in g.transform.children) Remove(child.gameObject);
+			foreach (var child in g.transform.children.ToList()) Remove(child.gameObject);
 		}
 
 		internal static Type FindType(string name)

@@ -247,6 +247,18 @@ public class PlayerTests : SceneTest
 		Assert.False(spear);
 		Assert.True(simple_movement_script.spear);
 
+		// Kept near the hunter, it flies on until its 26 seconds are up.
+		simple_movement_script.spear = false;
+		spear = (GameObject)Object.Instantiate(prefab, new Vector3(0, 3, 0), Quaternion.identity);
+		for (int frame = 1; frame <= 1305; frame++)
+		{
+			player.transform.position = spear.transform.position - new Vector3(0, 2, 0);
+			Host.Frame(0.02f);
+			if (frame < 1295) Assert.True(spear);
+		}
+		Assert.False(spear);
+		Assert.True(simple_movement_script.spear);
+
 		simple_movement_script.spear = false;
 		Make("terrain", new Vector3(0, -1, 0), typeof(Collider)).GetComponent<Collider>().size = new Vector3(1000, 2, 1000);
 		spear = (GameObject)Object.Instantiate(prefab, new Vector3(0, 3, 0), Quaternion.identity);
