@@ -56,7 +56,7 @@ namespace UnityEngine
 		public static bool anyKeyDown { get { return down.Count > 0; } }
 	}
 
-	public enum ScaleMode { StretchToFill, ScaleAndCrop, ScaleToFit }
+	public enum ScaleMode { StretchToFill }
 
 	public class GUIStyle
 	{
