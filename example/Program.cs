@@ -88,8 +88,9 @@ public static class Program
 		world.objectMappings = new[] { EObjectTypes.Rocks1, EObjectTypes.Rocks2, EObjectTypes.Rocks3, EObjectTypes.Rocks4 }
 			.Select(t => new BiomeObjectMapItem { type = t, @object = Prefab("rock").transform }).ToArray();
 		// Generated spawners stand at height 100; the animals belong on the ground at 1.
+		var yak = Animal<yak_ai_script>("yak");
 		world.enemyMappings = new[] {
-			new BiomeEnemyMapItem { type = EEnemyTypes.Yak, @object = Spawner(Animal<yak_ai_script>("yak"), -99).transform },
+			new BiomeEnemyMapItem { type = EEnemyTypes.Yak, @object = Spawner(yak, -99).transform },
 			new BiomeEnemyMapItem { type = EEnemyTypes.Wolf, @object = Spawner(Animal<wolf_ai_script>("wolf"), -99).transform },
 			new BiomeEnemyMapItem { type = EEnemyTypes.Seal, @object = Spawner(Animal<seal_ai_script>("seal"), -99).transform } };
 		world.biomeRows = world.biomeColumns = 15;
@@ -104,7 +105,7 @@ public static class Program
 		camera.transform.rotation = Quaternion.Euler(60, 0, 0);
 
 		var yaks = Make("spawner", new Vector3(0, 1, 120), typeof(spawner)).GetComponent<spawner>();
-		yaks.enemy_prefab = world.enemyMappings[0].@object.GetComponent<spawner>().enemy_prefab;
+		yaks.enemy_prefab = yak;
 		yaks.average_spawn_time = 2; yaks.random_spawn_time = 1; yaks.range = 5; yaks.max_spawned = 3;
 
 		string line;

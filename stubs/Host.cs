@@ -35,8 +35,8 @@ namespace UnityEngine
 
 		public static void Reset()
 		{
-			foreach (var g in scene) g.destroyed = true;
-			scene.Clear(); ignored.Clear(); touching.Clear(); dying.Clear(); routines.Clear();
+			Unload();
+			ignored.Clear(); dying.Clear();
 			PlayerPrefs.ints.Clear();
 			Input.held.Clear(); Input.down.Clear(); Input.up.Clear(); pressed.Clear(); released.Clear();
 			Input.mousePosition = new Vector3(Screen.width / 2, Screen.height / 2, 0);
@@ -46,7 +46,7 @@ namespace UnityEngine
 
 		public static void Prefab(GameObject prefab)
 		{
-			foreach (var g in scene.Where(g => g == prefab || IsBelow(g.transform, prefab.transform)).ToList()) { g.inScene = false; scene.Remove(g); }
+			foreach (var g in scene.Where(g => g == prefab || IsBelow(g.transform, prefab.transform)).ToList()) scene.Remove(g);
 		}
 		static bool IsBelow(Transform t, Transform top) { return t.parent != null && (t.parent == top || IsBelow(t.parent, top)); }
 
@@ -78,11 +78,17 @@ namespace UnityEngine
 			}
 			if (levelToLoad != null)
 			{
-				foreach (var g in scene) g.destroyed = true;
-				scene.Clear(); routines.Clear(); touching.Clear();
+				Unload();
 				Application.loadedLevelName = levelToLoad;
 				levelToLoad = null;
 			}
+		}
+
+		// Every scene object goes, with its coroutines and contacts.
+		static void Unload()
+		{
+			foreach (var g in scene) g.destroyed = true;
+			scene.Clear(); routines.Clear(); touching.Clear();
 		}
 
 		static List<MonoBehaviour> Scripts()
@@ -162,7 +168,6 @@ namespace UnityEngine
 			{
 				dying.Remove(d);
 				var g = d.Item1 as GameObject;
-				if (g != null && g.transform.parent != null) g.transform.parent.children.Remove(g.transform);
 				if (g != null) Remove(g);
 				else if (d.Item1 is Component) { d.Item1.destroyed = true; ((Component)d.Item1).gameObject.components.Remove((Component)d.Item1); }
 				else d.Item1.destroyed = true;
@@ -172,6 +177,7 @@ namespace UnityEngine
 		{
 			g.destroyed = true;
 			scene.Remove(g);
+			if (g.transform.parent != null) g.transform.parent.children.Remove(g.transform);
 			foreach (var c in g.components) c.destroyed = true;
 			foreach (var child in g.transform.children.ToList()) Remove(child.gameObject);
 		}

@@ -38,7 +38,6 @@ namespace UnityEngine
 	public class GameObject : Object
 	{
 		internal readonly List<Component> components = new List<Component>();
-		internal bool inScene;
 		public string tag { get; set; } = "Untagged";
 		public Transform transform { get; private set; }
 		public GameObject gameObject { get { return this; } }
@@ -49,7 +48,6 @@ namespace UnityEngine
 			name = "New Game Object";
 			transform = (Transform)Attach(new Transform());
 			if (scene) Host.scene.Add(this);
-			inScene = scene;
 		}
 
 		internal GameObject Copy(Dictionary<Object, Object> map, Transform parent)
@@ -70,7 +68,7 @@ namespace UnityEngine
 		{
 			var all = new List<GameObject>();
 			Collect(all);
-			foreach (var g in all) { g.inScene = true; Host.scene.Add(g); }
+			Host.scene.AddRange(all);
 			foreach (var g in all) foreach (var c in g.components.ToList()) Host.Send(c, "Awake");
 		}
 		void Collect(List<GameObject> all) { all.Add(this); foreach (var child in transform.children) child.gameObject.Collect(all); }
