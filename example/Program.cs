@@ -55,7 +55,7 @@ public static class Program
 			if (f.Name == "meat") f.SetValue(script, Trigger("meat").transform);
 			if (f.Name == "skin") f.SetValue(script, Trigger("skin").transform);
 			if (f.Name == "spear_parent") f.SetValue(script, Trigger("spear2", typeof(parent_to_enemy_script)).transform);
-			if (f.Name == "rag_prefab") f.SetValue(script, Prefab("rag"));
+			if (f.Name == "rag_prefab") f.SetValue(script, Prefab("rag", typeof(show_slide_after_timer)));
 		}
 		return g;
 	}
@@ -72,7 +72,7 @@ public static class Program
 	{
 		var hunter = Make("Player", new Vector3(0, 1, 100), typeof(Collider), typeof(AudioSource), typeof(backpack), typeof(simple_movement_script), typeof(biomeGenerator));
 		var pack = hunter.GetComponent<backpack>();
-		pack.rag_prefab = Prefab("rag");
+		pack.rag_prefab = Prefab("rag", typeof(show_slide_after_timer));
 		pack.coat_prefab = Prefab("cloak", typeof(Collider));
 		var mover = hunter.GetComponent<simple_movement_script>();
 		var spear = Prefab("spear", typeof(Collider), typeof(spear_script));
