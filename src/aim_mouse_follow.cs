@@ -25,6 +25,7 @@ public class aim_mouse_follow : UnityEngine.MonoBehaviour
 	public virtual void Update()
 	{
 		player = UnityEngine.GameObject.FindGameObjectWithTag("Player");
+		if (player == null) return;
 		aim_point = transform.position;
 		float range = simple_movement_script.range;
 		UnityEngine.RaycastHit hit = default(UnityEngine.RaycastHit);

@@ -173,11 +173,9 @@ public class biomeGenerator : MonoBehaviour
                 }
             }
             GenerateBiomeGrid();
-            // Assumes biomeRows and biomeColumns are each at least 15. A smaller grid throws here
-            // and in the nearest-biome search below.
-            for (int i = 0; i < 15; i++)
+            for (int i = 0; i < biomeRows; i++)
             {
-                for (int j = 0; j < 15; j++)
+                for (int j = 0; j < biomeColumns; j++)
                 {
                     if (biomes[i, j].biomeType == EBiomeTypes.Glacier)
                     {
@@ -224,9 +222,9 @@ public class biomeGenerator : MonoBehaviour
             // distance without a square root.
             Biome b = biomes[0, 0];
             float fd = float.PositiveInfinity;
-            for (int i = 0; i < 15; i++)
+            for (int i = 0; i < biomeRows; i++)
             {
-                for (int j = 0; j < 15; j++)
+                for (int j = 0; j < biomeColumns; j++)
                 {
                     Vector2 d = (biomes[i, j].position - new Vector2(transform.position.x, transform.position.z));
                     if(d.sqrMagnitude < fd)
@@ -304,7 +302,7 @@ public class biomeGenerator : MonoBehaviour
                         {
                             return availTypes.Exists(delegate(EBiomeTypes n)
                             {
-                                var c = conf;
+                                var c = biomeTemplateDictionary.Where(t => t.type == n).SelectMany(t => t.conflictingNeighbors).ToList();
                                 return c.Count >= 1 ? c.Contains(v) : false;
                             });
                         }
@@ -314,7 +312,7 @@ public class biomeGenerator : MonoBehaviour
                         return false;
                 });
                 // If every type is removed, bT keeps the enum's default value.
-                if (biomeTypes.Count > 0) bT = biomeTypes[Random.Range(0, biomeTypes.Count - 1)];
+                if (biomeTypes.Count > 0) bT = biomeTypes[Random.Range(0, biomeTypes.Count)];
                 biomes[x, y] = new Biome(bT, pos);
             }
         }
@@ -355,10 +353,10 @@ public class biomeGenerator : MonoBehaviour
             {
                 bT = SelectRandomClosestBiome(position);
             }
-            // Village has no enemies, so a spawner placed there makes First throw.
+            // Village has no enemies, so a spawner placed there is left out.
             int totalEnemyWeight = bT.enemies.Select(o => o.weight).Sum();
             int fxRng = Random.Range(0, totalEnemyWeight);
-            var bEnemy = bT.enemies.First(delegate(BiomeEnemy o)
+            var bEnemy = bT.enemies.FirstOrDefault(delegate(BiomeEnemy o)
             {
                 if (fxRng < o.weight)
                     return true;
@@ -368,7 +366,7 @@ public class biomeGenerator : MonoBehaviour
                     return false;
                 }
             });
-            spawners.Add(new KeyValuePair<EEnemyTypes, Vector2>(bEnemy.enemyType, position));
+            if (bEnemy != null) spawners.Add(new KeyValuePair<EEnemyTypes, Vector2>(bEnemy.enemyType, position));
         }
     }
     private BiomeTemplate GetRandomBiomeTemplate(EBiomeTypes type)
@@ -382,7 +380,7 @@ public class biomeGenerator : MonoBehaviour
             int fxRng = Random.Range(0, tempRng);
             bT = templates.FirstOrDefault(delegate(BiomeTemplate b)
             {
-                if (fxRng <= b.weight)
+                if (fxRng < b.weight)
                     return true;
                 else
                 {
@@ -436,11 +434,11 @@ public class biomeGenerator : MonoBehaviour
         sorted = sorted.GetRange(0, 3);
         var distanceScores = sorted.Select(delegate(int b)
         {
-            return new KeyValuePair<int, float>(b, (float)Math.Abs(Vector2.Distance(biomes[b % biomeRows, b / biomeRows].position, position)));
+            return new KeyValuePair<int, float>(b, (float)(1.0 / Math.Abs(Vector2.Distance(biomes[b % biomeRows, b / biomeRows].position, position))));
         });
         var sum = distanceScores.Select(b => b.Value).Sum();
-        // The chance of picking a candidate is proportional to its distance. Of three candidates
-        // at 10, 20 and 30 units, the farthest is picked half the time.
+        // The chance of picking a candidate is inversely proportional to its distance. Of three
+        // candidates at 10, 20 and 30 units, the nearest is picked 6 times in 11.
         float fxRng = Random.Range(0, sum);
         var sel = distanceScores.First(delegate(KeyValuePair<int,float> b)
             {

@@ -22,6 +22,7 @@ public class fake_spear_script : UnityEngine.MonoBehaviour
 			simple_movement_script.spear = true;
 		}
 		UnityEngine.GameObject player = UnityEngine.GameObject.FindGameObjectWithTag("Player");
+		if (player == null) return;
 		UnityEngine.Vector3 diff = player.transform.position - transform.position;
 		diff.y = 0;
 		float distance = diff.sqrMagnitude;

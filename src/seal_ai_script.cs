@@ -34,6 +34,7 @@ public class seal_ai_script : MonoBehaviour
 		// Closest of the player and any "bear"-tagged object; all distances here are squared
 		// magnitudes.
 		GameObject closest_obj = FindClosestThreat();
+		if (closest_obj == null) return;
 		distance_to_threat = (closest_obj.transform.position - transform.position).sqrMagnitude;
 		// 0x258 is 600 squared units, so the seal acts only while the threat is within about 24.5
 		// units.
@@ -207,6 +208,7 @@ public class seal_ai_script : MonoBehaviour
 		object offset = null;
 		object s_dist = null;
 		GameObject player = GameObject.FindGameObjectWithTag("Player");
+		if (player == null) return null;
 		float s0_dist = (player.transform.position - transform.position).sqrMagnitude;
 		// A player beyond 600 squared units is returned without scanning bears.
 		if (!(s0_dist <= 0x258)) 

@@ -152,7 +152,7 @@ public class simple_movement_script : MonoBehaviour
             throwing = false;
             spear = false;
             can_move = true;
-            var spear_spawner = Instantiate( spear_prefab, transform.position + new Vector3( 0, 3, 0 ), Quaternion.identity ) as Transform;
+            var spear_spawner = Instantiate( spear_prefab, transform.position + new Vector3( 0, 3, 0 ), Quaternion.identity ) as GameObject;
             if ( (bool) spear_spawner )
             {
                 Physics.IgnoreCollision( spear_spawner.collider, collider );

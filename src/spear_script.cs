@@ -43,6 +43,7 @@ public class spear_script : MonoBehaviour
         // Flies straight at 35 units per second.
         transform.position = transform.position + Time.deltaTime * 35 * transform.forward;
         var go = GameObject.FindGameObjectWithTag( "Player" );
+        if ( go == null ) return;
         var diff = ( go.transform.position - transform.position );
         var dist = diff.sqrMagnitude;
         // A spear more than 50 units above or below the player is also handed back.

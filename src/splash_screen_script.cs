@@ -11,13 +11,12 @@ public class splash_screen_script:MonoBehaviour
 	
     public virtual void Update()
     {
-
+        // Counted once a frame here, since OnGUI can run several times per frame.
+        time_alive += Time.deltaTime;
     }
 
     public virtual void OnGUI()
     {
-        // OnGUI can run several times per frame, and each call adds that frame's deltaTime.
-        time_alive += Time.deltaTime;
         // After 10 counted seconds, any click or key raises "tutorial" by one and removes the
         // screen.
         if ( time_alive > 10f )

@@ -38,6 +38,7 @@ public class wolf_ai_script : MonoBehaviour
 	public virtual void Update()
 	{
 		GameObject threat = FindClosestThreat();
+		if (threat == null) return;
 		Vector3 toThreat = threat.transform.position - transform.position;
 		// This holds a squared distance, so every threshold it is compared with is squared as
 		// well.
@@ -176,8 +177,8 @@ public class wolf_ai_script : MonoBehaviour
 					ram_speed = 2.2f;
 				}
 				// A faster charge turns more slowly: ram_speed 1 turns at 90 degrees per second,
-				// and 1.5 turns at 45.
-				transform.rotation = Quaternion.Euler(0f, RuntimeServices.UnboxSingle(angle_rotate(RuntimeServices.UnboxSingle(currentYaw), RuntimeServices.UnboxSingle(targetYaw), RuntimeServices.UnboxSingle(90f * (2f - ram_speed) * Time.deltaTime))), 0f);
+				// 1.5 turns at 45, and from 2 up it does not turn.
+				transform.rotation = Quaternion.Euler(0f, RuntimeServices.UnboxSingle(angle_rotate(RuntimeServices.UnboxSingle(currentYaw), RuntimeServices.UnboxSingle(targetYaw), RuntimeServices.UnboxSingle(90f * (2f - Mathf.Min(ram_speed, 2f)) * Time.deltaTime))), 0f);
 				transform.Translate(Vector3.forward * Time.deltaTime * 4f * ram_speed);
 				if (!(distance_to_man < sight_range))
 				{
@@ -202,7 +203,7 @@ public class wolf_ai_script : MonoBehaviour
 				{
 					state = 0;
 				}
-				if (!(distanceToWolf() > 0.8f * sight_range))
+				if (!(distanceToWolf() > 0.8f * attack_range))
 				{
 					state = 0;
 				}

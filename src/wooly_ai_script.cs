@@ -52,6 +52,7 @@ public class wooly_ai_script : MonoBehaviour
 	public virtual void Update()
 	{
 		this.threat = this.FindClosestThreat();
+		if (this.threat == null) return;
 		object offset = RuntimeServices.InvokeBinaryOperator("op_Subtraction", UnityRuntimeServices.GetProperty(UnityRuntimeServices.GetProperty(this.threat, "transform"), "position"), this.transform.position);
 		object sqrDistance = UnityRuntimeServices.GetProperty(offset, "sqrMagnitude");
 		if (this.state == 2)
@@ -198,7 +199,7 @@ public class wooly_ai_script : MonoBehaviour
 
 	public virtual void OnCollisionEnter(Collision other)
 	{
-		if (other.gameObject.tag == "spear" && this.state != 6)
+		if (other.gameObject.tag == "spear" && this.state == 2)
 		{
 			this.state = 3;
 			mammoth_manager.num_killed++;

@@ -55,6 +55,7 @@ public class yak_ai_script : UnityEngine.MonoBehaviour
 	public virtual void Update()
 	{
 		threat = FindClosestThreat();
+		if (threat == null) return;
 		object difference = Boo.Lang.Runtime.RuntimeServices.InvokeBinaryOperator("op_Subtraction", UnityScript.Lang.UnityRuntimeServices.GetProperty(UnityScript.Lang.UnityRuntimeServices.GetProperty(threat, "transform"), "position"), transform.position);
 		object ai_to_threat_distance = UnityScript.Lang.UnityRuntimeServices.GetProperty(difference, "sqrMagnitude");
 		// Nothing runs, not even the death run, unless the threat is within squared distance 2000
@@ -158,8 +159,8 @@ public class yak_ai_script : UnityEngine.MonoBehaviour
 					if (!(ram_speed >= 0.8f)) ram_speed = 0.8f;
 					else if (!(ram_speed <= 2.2f)) ram_speed = 2.2f;
 					// Turn rate is 50*(2-ram_speed) degrees per second: 60 at 0.8, shrinking as
-					// the yak speeds up.
-					transform.rotation = UnityEngine.Quaternion.Euler(0, Boo.Lang.Runtime.RuntimeServices.UnboxSingle(angle_rotate(sourceY, targetY, 50 * (2 - ram_speed) * UnityEngine.Time.deltaTime)), 0);
+					// the yak speeds up, and none from 2 up.
+					transform.rotation = UnityEngine.Quaternion.Euler(0, Boo.Lang.Runtime.RuntimeServices.UnboxSingle(angle_rotate(sourceY, targetY, 50 * (2 - UnityEngine.Mathf.Min(ram_speed, 2)) * UnityEngine.Time.deltaTime)), 0);
 					// At 5.5 units per second times ram_speed, that is 4.4 to 12.1 units per
 					// second.
 					transform.Translate(UnityEngine.Vector3.forward * UnityEngine.Time.deltaTime * 5.5f * ram_speed);
@@ -199,7 +200,7 @@ public class yak_ai_script : UnityEngine.MonoBehaviour
 				float oppTargetYEulerAngle = transform.rotation.eulerAngles.y;
 				transform.rotation = storeCurrentRot;
 				float storeY = transform.rotation.eulerAngles.y;
-				if (Boo.Lang.Runtime.RuntimeServices.ToBool(Boo.Lang.Runtime.RuntimeServices.InvokeBinaryOperator("op_LessThan", UnityScript.Lang.UnityRuntimeServices.Invoke(typeof(UnityEngine.Mathf), "Abs", new object[]{cycle(Boo.Lang.Runtime.RuntimeServices.InvokeBinaryOperator("op_Subtraction", cycle(angle_rotate(storeY, oppTargetYEulerAngle, 90 * UnityEngine.Time.deltaTime), -180, 180), cycle(storeY, -180, 180)), -180, 180)}, typeof(UnityEngine.MonoBehaviour)), 65))) ram_speed += 0.01f;
+				if (Boo.Lang.Runtime.RuntimeServices.ToBool(Boo.Lang.Runtime.RuntimeServices.InvokeBinaryOperator("op_LessThan", UnityScript.Lang.UnityRuntimeServices.Invoke(typeof(UnityEngine.Mathf), "Abs", new object[]{cycle(Boo.Lang.Runtime.RuntimeServices.InvokeBinaryOperator("op_Subtraction", cycle(angle_rotate(storeY, oppTargetYEulerAngle, 180), -180, 180), cycle(storeY, -180, 180)), -180, 180)}, typeof(UnityEngine.MonoBehaviour)), 65))) ram_speed += 0.01f;
 				else ram_speed -= 0.01f;
 				if (!(ram_speed >= 0.8f)) ram_speed = 0.8f;
 				else if (!(ram_speed <= 2.5f)) ram_speed = 2.5f;
@@ -313,7 +314,7 @@ public class yak_ai_script : UnityEngine.MonoBehaviour
 	}
 	
 	/// <summary>
-	/// Called every Update and expects an object tagged Player.
+	/// Called every Update; returns null when no object is tagged Player.
 	/// </summary>
 	public virtual UnityEngine.GameObject FindClosestThreat()
 	{
@@ -321,6 +322,7 @@ public class yak_ai_script : UnityEngine.MonoBehaviour
 		object other_threats_in_scene = null;
 		UnityEngine.GameObject minimum = null;
 		UnityEngine.GameObject player = UnityEngine.GameObject.FindGameObjectWithTag("Player");
+		if (player == null) return null;
 		UnityEngine.Vector3 diff = player.transform.position - transform.position;
 		// Overwrites the inspector value with the squared distance to the player.
 		distance_to_guy = diff.sqrMagnitude;
@@ -359,14 +361,14 @@ public class yak_ai_script : UnityEngine.MonoBehaviour
 		{
 			diff = yak_array[i].transform.position - transform.position;
 			other_threats_in_scene = UnityScript.Lang.UnityRuntimeServices.GetProperty(diff, "sqrMagnitude");
-			if (Boo.Lang.Runtime.RuntimeServices.ToBool(Boo.Lang.Runtime.RuntimeServices.InvokeBinaryOperator("op_LessThan", other_threats_in_scene, minimum_distance)))
+			if (Boo.Lang.Runtime.RuntimeServices.ToBool(Boo.Lang.Runtime.RuntimeServices.InvokeBinaryOperator("op_LessThan", other_threats_in_scene, minimum_distance)) && yak_array[i] != gameObject)
 			{
 				minimum_other = minimum;
 				minimum = yak_array[i];
 				minimum_distance = Boo.Lang.Runtime.RuntimeServices.UnboxSingle(other_threats_in_scene);
 			}
 		}
-		return minimum_other;
+		return minimum;
 	}
 	
 	public virtual void Main()

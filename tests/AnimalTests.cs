@@ -49,9 +49,11 @@ public class AnimalTests : SceneTest
 		Host.Frame(0.02f);
 		Assert.Equal(1, Count("rag_prefab"));
 		Assert.Equal(0, Count("Player"));
+		// With the hunter gone the animal has no threat and stands still, throwing nothing.
+		Assert.DoesNotContain("Exception", Errors(0.1f));
 		if (level == null) return;
 		PlayerPrefs.SetInt("room", 1);
-		Host.Run(9.9f);
+		Host.Run(9.8f);
 		Assert.Null(Application.loadedLevelName);
 		Host.Run(0.2f);
 		Assert.Equal(level, Application.loadedLevelName);
@@ -107,6 +109,23 @@ public class AnimalTests : SceneTest
 		Assert.True(Playing("run_fox"));
 		Assert.True(Gap(player) < 13);
 
+		// At top speed (over 2) a charge holds its line instead of turning away.
+		var wolf = Animal<wolf_ai_script>("wolf", 12);
+		player.transform.position = new Vector3(2, 0, 12);
+		wolf.state = 3;
+		Set(wolf, "ram_speed", 2.2f);
+		Host.Run(0.3f);
+		Assert.InRange(wolf.transform.rotation.eulerAngles.y, 0, 90);
+
+		// A wolf 11.5 units from the nearest wolf walks to it until it is within about 11.
+		wolf = Animal<wolf_ai_script>("wolf", -30);
+		Make("wolf", new Vector3(0, 0, 11.5f));
+		Host.Run(0.2f);
+		Assert.Equal(5, wolf.state);
+		Assert.True(Playing("stalk_fox"));
+		Host.Run(1);
+		Assert.True(Playing("idle_fox"));
+
 		Animal<wolf_ai_script>("wolf", 31.6f);
 		var cloak = Make("cloak", new Vector3(5, 0, 14), typeof(Collider));
 		Host.Run(0.5f);
@@ -149,6 +168,8 @@ public class AnimalTests : SceneTest
 		Host.Frame(0.02f);
 		Assert.Equal(1, Count("meat"));
 		Assert.Equal("none", animal.tag);
+		Object.Destroy(player);
+		Assert.DoesNotContain("Exception", Errors(0.1f));
 	}
 
 	[Fact]
@@ -180,8 +201,12 @@ public class AnimalTests : SceneTest
 
 		Animal<wooly_ai_script>("mammoth", 40).sounds = new[] { Clip("dying") };
 		Spear();
+		// A second spear in the dying charge counts no second kill.
+		Make("spear", animal.transform.position, typeof(Collider));
+		Host.Frame(0.02f);
 		Assert.Equal(1, mammoth_manager.num_killed);
-		Host.Run(1.8f);
+		Assert.Equal(1, Count("spear_parent"));
+		Host.Run(1.78f);
 		Assert.True(Playing("Die"));
 		Assert.Contains("dying", Host.Heard);
 		Assert.Equal(1, Count("meat"));

@@ -225,6 +225,8 @@ public class PlayerTests : SceneTest
 		Host.Frame(0.02f);
 		Near(5, aim_mouse_follow.aim_point.x);
 		Near(0, aim_mouse_follow.aim_point.z);
+		Object.Destroy(player);
+		Assert.DoesNotContain("Exception", Errors(0.1f));
 	}
 
 	[Fact]
@@ -266,6 +268,12 @@ public class PlayerTests : SceneTest
 		Assert.False(spear);
 		Assert.Equal(1, Count("stuck"));
 		Assert.False(simple_movement_script.spear);
+
+		// With the hunter gone, a spear in flight and one stuck in the ground throw nothing.
+		Object.Instantiate(prefab, new Vector3(0, 3, 0), Quaternion.identity);
+		Make("spear2", new Vector3(30, 0, 0), typeof(fake_spear_script));
+		Object.Destroy(player);
+		Assert.DoesNotContain("Exception", Errors(0.1f));
 	}
 
 	[Fact]

@@ -49,6 +49,16 @@ public abstract class SceneTest
 		script.GetType().GetField(field, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(script, value);
 	}
 
+	/// <summary>Runs for the given time and returns what went to standard error: what the scripts threw, and Debug.Log.</summary>
+	protected static string Errors(float seconds)
+	{
+		var stderr = Console.Error;
+		var log = new System.IO.StringWriter();
+		Console.SetError(log);
+		try { Host.Run(seconds); } finally { Console.SetError(stderr); }
+		return log.ToString();
+	}
+
 	protected static Texture2D Tex(string name) { return new Texture2D(1, 1) { name = name }; }
 	protected static AudioClip Clip(string name) { return new AudioClip { name = name, length = 1 }; }
 	protected static int Count(string tag) { return GameObject.FindGameObjectsWithTag(tag).Length; }

@@ -17,7 +17,7 @@ public class WorldTests : SceneTest
 		g.enemyMappings = new[] { new BiomeEnemyMapItem { type = EEnemyTypes.Yak, @object = Prefab("yak_spawner").transform } };
 		g.biomeRows = g.biomeColumns = 15;
 		g.mapSize = new Rect(-1000, 0, 4000, 4000);
-		g.numObjects = 40; g.numSpawners = 12; g.numClumpers = 3;
+		g.numObjects = 40; g.numSpawners = 30; g.numClumpers = 3;
 		g.blacklistedAreas = new Rect[0];
 		g.load_texture = Tex("loading");
 		return g;
@@ -60,6 +60,22 @@ public class WorldTests : SceneTest
 		g = Generator();
 		Host.Run(0.1f);
 		Assert.NotEqual(first, Layout(g));
+	}
+
+	[Fact]
+	public void W1_EveryBiomeTypeIsDrawnAndPlacementsFavourTheNearestCell()
+	{
+		var g = Generator();
+		// One object kind per biome type, so that each placement tells which cell it came from.
+		g.biomeTemplateDictionary = g.biomeTemplateDictionary.Select(t => new BiomeTemplate(t.type, t.enemies, new[] { new BiomeObject((EObjectTypes)((int)t.type + 1), 1) }, 1, t.conflictingNeighbors)).ToArray();
+		g.numObjects = 200; g.numSpawners = 100;
+		g.GenerateBiomeGrid();
+		var cells = biomeGenerator.biomes.Cast<Biome>().ToList();
+		Assert.Equal(8, cells.Select(b => b.biomeType).Distinct().Count());
+		// Villages hold no animals, so a spawner drawn there is left out.
+		Assert.InRange(g.spawners.Count, 1, 99);
+		var fromNearest = g.objects.Count(o => (int)o.Key == (int)cells.OrderBy(b => Vector2.Distance(b.position, o.Value)).First().biomeType + 1);
+		Assert.True(fromNearest > g.objects.Count / 2, fromNearest + "");
 	}
 
 	[Fact]
