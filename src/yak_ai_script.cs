@@ -355,7 +355,7 @@ public class yak_ai_script : UnityEngine.MonoBehaviour
 	public virtual object FindClosestHeardMember()
 	{
 		float minimum_distance = UnityEngine.Mathf.Infinity;
-		object minimum = null, other_threats_in_scene = null, diff = null, minimum_other = null;
+		object minimum = null, other_threats_in_scene = null, diff = null;
 		UnityEngine.GameObject[] yak_array = UnityEngine.GameObject.FindGameObjectsWithTag("yak");
 		for (int i = 0; i < yak_array.Length; i++)
 		{
@@ -363,7 +363,6 @@ public class yak_ai_script : UnityEngine.MonoBehaviour
 			other_threats_in_scene = UnityScript.Lang.UnityRuntimeServices.GetProperty(diff, "sqrMagnitude");
 			if (Boo.Lang.Runtime.RuntimeServices.ToBool(Boo.Lang.Runtime.RuntimeServices.InvokeBinaryOperator("op_LessThan", other_threats_in_scene, minimum_distance)) && yak_array[i] != gameObject)
 			{
-				minimum_other = minimum;
 				minimum = yak_array[i];
 				minimum_distance = Boo.Lang.Runtime.RuntimeServices.UnboxSingle(other_threats_in_scene);
 			}
