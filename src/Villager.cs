@@ -22,7 +22,7 @@ public class Villager : UnityEngine.MonoBehaviour
 	{
 		if (thing.tag == "spear")
 		{
-			UnityEngine.GameObject newCreature = (UnityEngine.GameObject)(object)UnityEngine.Object.Instantiate(thePrefab, transform.position, transform.rotation);
+			UnityEngine.Object.Instantiate(thePrefab, transform.position, transform.rotation);
 			UnityEngine.Object.Destroy(gameObject);
 		}
 	}

@@ -124,7 +124,7 @@ public class backpack : MonoBehaviour
 		if (stamina <= 0) {
 			stamina = 0;
 			
-			GameObject rag = (GameObject)Instantiate (rag_prefab, transform.position, transform.rotation);
+			Instantiate (rag_prefab, transform.position, transform.rotation);
 			Destroy (this.gameObject);
 		
 		}
@@ -246,10 +246,10 @@ public class backpack : MonoBehaviour
 		if (on == true){
 			// Label rects are fractions of that panel's size.
 			GUI.Label(new Rect((Screen.width / 4 + Screen.width/3) / 2 * 0.162f, (Screen.height / 12 + Screen.height/9) / 2 * 0.207f, 
-			 (Screen.width / 4 + Screen.width/3) / 2 * 0.175f, (Screen.height / 12 + Screen.height/9) / 2 * 0.689f), (	"Food: \n" + Mathf.Round(meat) + "/" + Mathf.Round(max_meat)).ToString(), TextStyle);
+			 (Screen.width / 4 + Screen.width/3) / 2 * 0.175f, (Screen.height / 12 + Screen.height/9) / 2 * 0.689f), "Food: \n" + Mathf.Round(meat) + "/" + Mathf.Round(max_meat), TextStyle);
 			
 			GUI.Label(new Rect((Screen.width / 4 + Screen.width/3) / 2 * 0.5025f, (Screen.height / 12 + Screen.height/9) / 2 * 0.19f, 
-			 (Screen.width / 4 + Screen.width/3) / 2 * 0.1629f, (Screen.height / 12 + Screen.height/9) / 2 * 0.689f), ("Pelts: \n"+ Mathf.Round(skins) + "/" + Mathf.Round(max_skins)).ToString(), TextStyle);
+			 (Screen.width / 4 + Screen.width/3) / 2 * 0.1629f, (Screen.height / 12 + Screen.height/9) / 2 * 0.689f), "Pelts: \n"+ Mathf.Round(skins) + "/" + Mathf.Round(max_skins), TextStyle);
 
 		}
 		else {

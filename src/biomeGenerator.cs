@@ -140,8 +140,6 @@ public class biomeGenerator : MonoBehaviour
     private List<BiomeObjectClumper> clumpers;
     public int generated;
     public Texture2D load_texture;
-    
-    Random biomeRng;
 
 	// Use this for initialization
 	public void Start () 
@@ -193,7 +191,7 @@ public class biomeGenerator : MonoBehaviour
                     {
                         // The int overload excludes the maximum, so each rock pile gets 3 to 9
                         // pieces.
-                        double num = Math.Round((double)Random.Range(3, 10));
+                        int num = Random.Range(3, 10);
                         for (int i = 0; i < num; i++)
                         {
                             (Instantiate(map.@object, new Vector3(o.Value.x + Random.Range(-15, 15), 100, o.Value.y + Random.Range(-15, 15)), Quaternion.identity) as Transform).Rotate(new Vector3(Random.Range(0, 360), Random.Range(0, 360), Random.Range(0, 360)));
@@ -253,10 +251,9 @@ public class biomeGenerator : MonoBehaviour
     }
     public void GenerateBiomeGrid()
     {
-        biomeRng = new Random();
         // Seeding the shared Unity generator makes the layout repeat for a seed, as long as the
         // calls below keep their order and count.
-        Random.seed = (seed);
+        Random.seed = seed;
         spawners = new List<KeyValuePair<EEnemyTypes,Vector2>>();
         objects = new List<KeyValuePair<EObjectTypes, Vector2>>();
         clumpers = new List<BiomeObjectClumper>();

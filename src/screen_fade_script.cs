@@ -16,12 +16,12 @@ public class screen_fade_script : MonoBehaviour
 	public static int lifetime = 1;
 	public int food_for_winter = 10;
 	public float time_factor = 0.02f;
-	private float deltaT = (float)0;
+	private float deltaT = 0;
 
 	public virtual  void Awake (
 		) 
 	{
-		guiTexture.pixelInset = new Rect((float)0, (float)0, (float)Screen.width, (float)Screen.height);
+		guiTexture.pixelInset = new Rect(0, 0, Screen.width, Screen.height);
 	}
 	
 	public virtual  void Update (

@@ -8,7 +8,7 @@ using Boo.Lang.Runtime;
 [SerializableAttribute()]
 public class seal_ai_script : MonoBehaviour
 {
-	public int state = (int)0;
+	public int state = 0;
 	private float idle_walk_timer = 10f;
 	public float sight_range = 100f;
 	public float avoid_range = 80f;
@@ -46,7 +46,7 @@ public class seal_ai_script : MonoBehaviour
 				if (!(idle_walk_timer > 0)) 
 				{
 					// Idle and walk swap every 10 to 20 seconds.
-					idle_walk_timer = 10f + UnityEngine.Random.Range((float)0, 10f);
+					idle_walk_timer = 10f + UnityEngine.Random.Range(0f, 10f);
 					if (state == 0) 
 					{
 						state = 1;
@@ -129,7 +129,7 @@ public class seal_ai_script : MonoBehaviour
 				transform.rotation = save_rot;
 				start_angle = transform.rotation.eulerAngles.y;
 				// Turns at most 90 degrees per second toward the away heading.
-				transform.rotation = Quaternion.Euler((float)0, RuntimeServices.UnboxSingle(angle_rotate((object)start_angle, (object)target_angle, (object)(90 * Time.deltaTime))), (float)0);
+				transform.rotation = Quaternion.Euler(0f, RuntimeServices.UnboxSingle(angle_rotate(start_angle, target_angle, 90 * Time.deltaTime)), 0f);
 				transform.Translate(Vector3.forward * Time.deltaTime * 4.1f);
 				if (!(distance_to_threat < sight_range)) 
 				{
@@ -183,7 +183,7 @@ public class seal_ai_script : MonoBehaviour
 			UnityEngine.Object.Instantiate(spear_parent, other.gameObject.transform.position, other.gameObject.transform.rotation);
 			Destroy(other.gameObject);
 			animation.CrossFade("Die");
-			UnityEngine.Object.Instantiate(meat, transform.position + new Vector3((float)0, 0.4f, (float)0), Quaternion.identity);
+			UnityEngine.Object.Instantiate(meat, transform.position + new Vector3(0f, 0.4f, 0f), Quaternion.identity);
 			// Only a spear kill moves lifestage from 0 to 1.
 			if (PlayerPrefs.GetInt("lifestage") == 0) 
 			{
@@ -196,7 +196,7 @@ public class seal_ai_script : MonoBehaviour
 			state = 5;
 			gameObject.tag = "none";
 			animation.CrossFade("Die");
-			UnityEngine.Object.Instantiate(meat, transform.position + new Vector3((float)0, 0.4f, (float)0), Quaternion.identity);
+			UnityEngine.Object.Instantiate(meat, transform.position + new Vector3(0f, 0.4f, 0f), Quaternion.identity);
 			audio.PlayOneShot(die_sound);
 		}
 	}

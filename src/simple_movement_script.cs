@@ -56,8 +56,6 @@ public class simple_movement_script : MonoBehaviour
     // Update is called once per frame
     public  void Update()
     {
-        var entered = true;
-
         // Runs only on the first frame. It reads stock from the saved values, and 2 meat is added
         // on every start.
         if ( step == 0 )
@@ -82,13 +80,13 @@ public class simple_movement_script : MonoBehaviour
         {
             range = 0;
         }
-        if ( backpack.on == entered )
+        if ( backpack.on )
         {
 
             // Walking warms the player only while backpack.on is set. The rate is warmth_regen
             // plus 2 per 50 skins per second, so 50 skins gives 4.5 per second.
             if ( ( Input.GetKey( "a" ) ) || ( Input.GetKey( "s" ) ) || ( Input.GetKey( "d" ) ) || ( Input.GetKey( "w" ) ) )
-                if ( backpack.on == entered )
+                if ( backpack.on )
 
                     backpack.warmth += warmth_regen * Time.deltaTime + 2 * Time.deltaTime * ( backpack.skins / 50 );
         }
@@ -113,7 +111,7 @@ public class simple_movement_script : MonoBehaviour
         // 10 per second up to throw_range.
         if ( ( Input.GetMouseButton( 0 ) ) && !backpack.on )
         {
-            if ( ( !throwing ) && ( !throwing_now ) && ( can_move == entered ) )
+            if ( ( !throwing ) && ( !throwing_now ) && ( can_move ) )
             {
                 throwing = true;
                 can_move = false;
@@ -126,7 +124,7 @@ public class simple_movement_script : MonoBehaviour
         // On release, a charge above stab_range starts a 0.39 s throw. A shorter charge cancels
         // and frees movement. With stab_range 5, the button must be held for more than half a
         // second.
-        if ( ( Input.GetMouseButtonUp( 0 ) ) && ( throwing == entered ) )
+        if ( ( Input.GetMouseButtonUp( 0 ) ) && ( throwing ) )
         {
             if ( !( range <= stab_range ) && !backpack.on )
             {
@@ -146,14 +144,14 @@ public class simple_movement_script : MonoBehaviour
             throw_timer -= Time.deltaTime;
         // The spear leaves only once throw_timer has dropped below zero with throwing_now set.
         // spear stays false until something sets it back.
-        if ( !( throw_timer >= 0 ) && ( throwing_now == entered ) )
+        if ( !( throw_timer >= 0 ) && ( throwing_now ) )
         {
             throwing_now = false;
             throwing = false;
             spear = false;
             can_move = true;
             var spear_spawner = Instantiate( spear_prefab, transform.position + new Vector3( 0, 3, 0 ), Quaternion.identity ) as GameObject;
-            if ( (bool) spear_spawner )
+            if ( spear_spawner )
             {
                 Physics.IgnoreCollision( spear_spawner.collider, collider );
             }
@@ -186,7 +184,6 @@ public class simple_movement_script : MonoBehaviour
     }
     public virtual void OnTriggerEnter( Collider other )
     {
-        var backpack_autopick = true;
         // Saves the position 3 higher, truncates skins and meat, and sets "room" to 1.
         if ( other.gameObject.tag == "fire" )
         {
@@ -201,7 +198,7 @@ public class simple_movement_script : MonoBehaviour
         }
         // With backpack.on set, pickups are unlimited. Otherwise meat2 and skins2 cap each kind at
         // 4 pickups.
-        if ( backpack.on == backpack_autopick )
+        if ( backpack.on )
         {
             if ( other.gameObject.tag == "meat" )
             {

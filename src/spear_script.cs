@@ -21,9 +21,8 @@ public class spear_script : MonoBehaviour
 
     public virtual void Start()
     {
-        // Points the spear at mouse_follow.aim_point. Resetting range ends the charge.
+        // Points the spear at aim_mouse_follow.aim_point. Resetting range ends the charge.
         audio.PlayOneShot( throw_snd, 1 );
-        var rot = Quaternion.LookRotation( aim_mouse_follow.aim_point - transform.position );
         var direction = aim_mouse_follow.aim_point - transform.position;
         direction.Normalize();
         transform.forward = direction;

@@ -236,7 +236,7 @@ public class wolf_ai_script : MonoBehaviour
         }
         if (other.gameObject.tag == "Player" && this.state != 6)
         {
-            var instance = Instantiate(this.rag_prefab, other.gameObject.transform.position, other.gameObject.transform.rotation);
+            Instantiate(this.rag_prefab, other.gameObject.transform.position, other.gameObject.transform.rotation);
             Destroy(GameObject.FindGameObjectWithTag("Player"));
             yield return new WaitForSeconds(10f);
             this.die();

@@ -220,7 +220,7 @@ public class wooly_ai_script : MonoBehaviour
         }
         if (other.gameObject.tag == "Player" && this.state != 6)
         {
-            var instance = Instantiate(this.rag_prefab, other.gameObject.transform.position, other.gameObject.transform.rotation);
+            Instantiate(this.rag_prefab, other.gameObject.transform.position, other.gameObject.transform.rotation);
             Destroy(other.gameObject);
             // The reload waits ten seconds and happens only if this mammoth still exists then.
             yield return new WaitForSeconds(10f);

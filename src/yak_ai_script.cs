@@ -286,7 +286,7 @@ public class yak_ai_script : UnityEngine.MonoBehaviour
 		// Touching the Player replaces it with rag_prefab at its pose.
 		if (other.gameObject.tag == "Player" && state != 6)
 		{
-			UnityEngine.GameObject newCreature = (UnityEngine.GameObject)(object)UnityEngine.Object.Instantiate(rag_prefab, other.gameObject.transform.position, other.gameObject.transform.rotation);
+			UnityEngine.Object.Instantiate(rag_prefab, other.gameObject.transform.position, other.gameObject.transform.rotation);
 			UnityEngine.Object.Destroy(UnityEngine.GameObject.FindGameObjectWithTag("Player"));
 		}
 	}
