@@ -1,5 +1,4 @@
 using System;
-using UnityScript.Lang;
 
 [Serializable]
 public class aim_mouse_follow : UnityEngine.MonoBehaviour
@@ -11,14 +10,14 @@ public class aim_mouse_follow : UnityEngine.MonoBehaviour
 	public static UnityEngine.Vector3 aim_point;
 	[NonSerialized()]
 	public static UnityEngine.Vector3 heading;
-	private object obj;
-	private object player;
+	private UnityEngine.GameObject aimer;
+	private UnityEngine.GameObject player;
 	
 	public aim_mouse_follow() {}
 	
 	public virtual void Start()
 	{
-		obj = UnityScript.Lang.UnityRuntimeServices.GetProperty(transform.Find("Aimer"), "gameObject");
+		aimer = transform.Find("Aimer").gameObject;
 		player = UnityEngine.GameObject.FindGameObjectWithTag("Player");
 	}
 	
@@ -29,10 +28,10 @@ public class aim_mouse_follow : UnityEngine.MonoBehaviour
 		aim_point = transform.position;
 		float range = simple_movement_script.range;
 		UnityEngine.RaycastHit hit = default(UnityEngine.RaycastHit);
-		object player_position = UnityScript.Lang.UnityRuntimeServices.GetProperty(UnityScript.Lang.UnityRuntimeServices.GetProperty(player, "transform"), "position");
+		UnityEngine.Vector3 player_position = player.transform.position;
 		// Transform.position returns a copy, so zeroing y flattens only this local value, not the
 		// player.
-		Boo.Lang.Runtime.RuntimeServices.SetProperty(player_position, "y", 0);
+		player_position.y = 0;
 		UnityEngine.Plane playerPlane = new UnityEngine.Plane(UnityEngine.Vector3.up, transform.position);
 		UnityEngine.Ray ray = UnityEngine.Camera.main.ScreenPointToRay(UnityEngine.Input.mousePosition);
 		float hitdist = 0;
@@ -40,21 +39,21 @@ public class aim_mouse_follow : UnityEngine.MonoBehaviour
 		if (playerPlane.Raycast(ray, out hitdist)) transform.position = ray.GetPoint(hitdist);
 		UnityEngine.Debug.Log(transform.position);
 		float distance;
-		object heading;
+		UnityEngine.Vector3 heading;
 		UnityEngine.Vector3 flat_position = transform.position;
 		flat_position.y = 0;
 		transform.position = flat_position;
-		distance = UnityEngine.Vector3.Distance((UnityEngine.Vector3)(object)UnityScript.Lang.UnityRuntimeServices.GetProperty(UnityScript.Lang.UnityRuntimeServices.GetProperty(player, "transform"), "position"), transform.position);
+		distance = UnityEngine.Vector3.Distance(player.transform.position, transform.position);
 		// Example: range 30, player at x 0, mouse at x 10 gives heading (30,0,0). The downward ray
 		// then starts at (30,500,0).
-		heading = Boo.Lang.Runtime.RuntimeServices.InvokeBinaryOperator("op_Subtraction", transform.position, player_position);
-		UnityScript.Lang.UnityRuntimeServices.Invoke(heading, "Normalize", new object[]{}, typeof(UnityEngine.MonoBehaviour));
-		heading = Boo.Lang.Runtime.RuntimeServices.InvokeBinaryOperator("op_Multiply", heading, range);
-		transform.position = (UnityEngine.Vector3)(object)Boo.Lang.Runtime.RuntimeServices.InvokeBinaryOperator("op_Addition", Boo.Lang.Runtime.RuntimeServices.InvokeBinaryOperator("op_Addition", player_position, heading), new UnityEngine.Vector3(0, 500, 0));
+		heading = transform.position - player_position;
+		heading.Normalize();
+		heading = heading * range;
+		transform.position = player_position + heading + new UnityEngine.Vector3(0, 500, 0);
 		// The else pairs with the inner if. A point farther than the ground hit snaps to the hit;
 		// otherwise the mouse point is used, flattened to y 0. If the ray hits nothing, the point
 		// stays raised by 500.
-		if (UnityEngine.Physics.Raycast(transform.position, new UnityEngine.Vector3(0, -1, 0), out hit, 1000)) if (!(distance <= UnityEngine.Vector3.Distance((UnityEngine.Vector3)(object)UnityScript.Lang.UnityRuntimeServices.GetProperty(UnityScript.Lang.UnityRuntimeServices.GetProperty(player, "transform"), "position"), hit.point))) transform.position = hit.point;
+		if (UnityEngine.Physics.Raycast(transform.position, new UnityEngine.Vector3(0, -1, 0), out hit, 1000)) if (!(distance <= UnityEngine.Vector3.Distance(player.transform.position, hit.point))) transform.position = hit.point;
 		else
 		{
 			transform.position = ray.GetPoint(hitdist);

@@ -2,12 +2,12 @@ using UnityEngine;
 
 /// <summary>
 /// Parents this object to the nearest animal among the five tags below. At least one tagged animal
-/// must exist, or closest is still null when cast.
+/// must exist, or closest is still null when its transform is read.
 /// </summary>
 [System.Serializable]
 public class parent_to_enemy_script : MonoBehaviour {
 
-public object closest ;
+public GameObject closest ;
 public parent_to_enemy_script()
 
 {
@@ -15,12 +15,12 @@ public parent_to_enemy_script()
 public virtual void  Start (){
 Vector3 offset=new Vector3();
 float sqrLen=new float();
-GameObject[] targetYaks = GameObject.FindGameObjectsWithTag ("yak");
+GameObject[] targets = GameObject.FindGameObjectsWithTag ("yak");
 // Squared distances are compared, which gives the same order as true distances without a square
 // root. dist carries across every tag, so the nearest of all five wins. Strict < keeps the earlier
 // tag on a tie.
 float dist = Mathf.Infinity;
- foreach  (var go in targetYaks) {
+ foreach  (var go in targets) {
     offset = (go.transform.position - transform.position);
     sqrLen = offset.sqrMagnitude;
     if ((sqrLen < dist)) {
@@ -28,9 +28,9 @@ float dist = Mathf.Infinity;
         dist = sqrLen;
     }
 }
-targetYaks = GameObject.FindGameObjectsWithTag ("seal");
+targets = GameObject.FindGameObjectsWithTag ("seal");
 
- foreach  (var go in targetYaks) {
+ foreach  (var go in targets) {
     offset = (go.transform.position - transform.position);
     sqrLen = offset.sqrMagnitude;
     if ((sqrLen < dist)) {
@@ -38,9 +38,9 @@ targetYaks = GameObject.FindGameObjectsWithTag ("seal");
         dist = sqrLen;
     }
 }
-targetYaks = GameObject.FindGameObjectsWithTag ("bear");
+targets = GameObject.FindGameObjectsWithTag ("bear");
 
- foreach  (var go in targetYaks) {
+ foreach  (var go in targets) {
     offset = (go.transform.position - transform.position);
     sqrLen = offset.sqrMagnitude;
     if ((sqrLen < dist)) {
@@ -48,9 +48,9 @@ targetYaks = GameObject.FindGameObjectsWithTag ("bear");
         dist = sqrLen;
     }
 }
-targetYaks = GameObject.FindGameObjectsWithTag ("walrus");
+targets = GameObject.FindGameObjectsWithTag ("walrus");
 
- foreach  (var go in targetYaks) {
+ foreach  (var go in targets) {
     offset = (go.transform.position - transform.position);
     sqrLen = offset.sqrMagnitude;
     if ((sqrLen < dist)) {
@@ -58,9 +58,9 @@ targetYaks = GameObject.FindGameObjectsWithTag ("walrus");
         dist = sqrLen;
     }
 }
-targetYaks = GameObject.FindGameObjectsWithTag ("mammoth");
+targets = GameObject.FindGameObjectsWithTag ("mammoth");
 
-foreach  (var go in targetYaks) {
+foreach  (var go in targets) {
     offset = (go.transform.position - transform.position);
     sqrLen = offset.sqrMagnitude;
     if ((sqrLen < dist)) {
@@ -68,7 +68,7 @@ foreach  (var go in targetYaks) {
         dist = sqrLen;
     }
 }
-transform.parent=((GameObject)closest).transform;
+transform.parent=closest.transform;
 }
 
 public virtual void  Update (){

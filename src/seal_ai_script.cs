@@ -1,7 +1,5 @@
 using System;
-using System.Reflection;
 using UnityEngine;
-using UnityScript.Lang;
 using Boo.Lang.Runtime;
 
 
@@ -36,9 +34,8 @@ public class seal_ai_script : MonoBehaviour
 		GameObject closest_obj = FindClosestThreat();
 		if (closest_obj == null) return;
 		distance_to_threat = (closest_obj.transform.position - transform.position).sqrMagnitude;
-		// 0x258 is 600 squared units, so the seal acts only while the threat is within about 24.5
-		// units.
-		if (!(distance_to_threat >= 0x258)) 
+		// The seal acts only while the threat is within 600 squared units, about 24.5 units.
+		if (!(distance_to_threat >= 600)) 
 		{
 			if (state == 0 || state == 1) 
 			{
@@ -205,36 +202,32 @@ public class seal_ai_script : MonoBehaviour
 		) 
 	{
 		float distance_to_closest_obj = float.PositiveInfinity;
-		object offset = null;
-		object s_dist = null;
+		Vector3 offset;
+		float s_dist;
 		GameObject player = GameObject.FindGameObjectWithTag("Player");
 		if (player == null) return null;
 		float s0_dist = (player.transform.position - transform.position).sqrMagnitude;
 		// A player beyond 600 squared units is returned without scanning bears.
-		if (!(s0_dist <= 0x258)) 
+		if (!(s0_dist <= 600)) 
 		{
-			GameObject closest = player;
-			return closest;
+			return player;
 		}
 		GameObject[] objs = GameObject.FindGameObjectsWithTag("bear");
 		GameObject closest_obj = null;
-		int i = 0;
-		GameObject[] t1 = objs;
-		for (int rt1_ = t1.Length; i < rt1_; i++)
+		for (int i = 0; i < objs.Length; i++)
 		{
-			GameObject obj = t1[i];
+			GameObject obj = objs[i];
 			offset = obj.transform.position - transform.position;
-			s_dist = UnityRuntimeServices.GetProperty(offset, "sqrMagnitude");
-			if (RuntimeServices.ToBool(RuntimeServices.InvokeBinaryOperator("op_LessThan", s_dist, distance_to_closest_obj))) 
+			s_dist = offset.sqrMagnitude;
+			if (s_dist < distance_to_closest_obj) 
 			{
 				closest_obj = obj;
-				distance_to_closest_obj = System.Convert.ToSingle(s_dist);
+				distance_to_closest_obj = s_dist;
 			}
 		}
 		// With no bears the distance stays infinite, so the player is returned; on a tie the bear
 		// wins.
-		GameObject closest0 = s0_dist >= distance_to_closest_obj ? closest_obj : player;
-		return closest0;
+		return s0_dist >= distance_to_closest_obj ? closest_obj : player;
 	}
 	
 	public virtual  void Main (

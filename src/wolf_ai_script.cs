@@ -1,7 +1,6 @@
 using System;
 using Boo.Lang.Runtime;
 using UnityEngine;
-using UnityScript.Lang;
 
 /// <summary>
 /// Drives one wolf each frame through numbered states: 0 idle, 1 wander, 2 stalk the cloak, 3
@@ -130,7 +129,7 @@ public class wolf_ai_script : MonoBehaviour
 					float targetYaw = transform.rotation.eulerAngles.y;
 					transform.rotation = savedRotation;
 					float currentYaw = transform.rotation.eulerAngles.y;
-					transform.rotation = Quaternion.Euler(0f, RuntimeServices.UnboxSingle(angle_rotate(RuntimeServices.UnboxSingle(currentYaw), RuntimeServices.UnboxSingle(targetYaw), RuntimeServices.UnboxSingle(90f * Time.deltaTime))), 0f);
+					transform.rotation = Quaternion.Euler(0f, RuntimeServices.UnboxSingle(angle_rotate(currentYaw, targetYaw, 90f * Time.deltaTime)), 0f);
 					transform.Translate(Vector3.forward * Time.deltaTime * 5f);
 					if (!(distance_to_man >= attack_range * wolfCount))
 					{
@@ -155,10 +154,7 @@ public class wolf_ai_script : MonoBehaviour
 				float currentYaw = transform.rotation.eulerAngles.y;
 				// This measures the wrapped angle between the current heading and the target,
 				// capped at 180. Inside 45 degrees the charge speeds up; otherwise it slows down.
-				if (RuntimeServices.ToBool(RuntimeServices.InvokeBinaryOperator("op_LessThan", UnityRuntimeServices.Invoke(typeof(Mathf), "Abs", new object[]
-				{
-					(cycle(RuntimeServices.InvokeBinaryOperator("op_Subtraction", cycle(angle_rotate(RuntimeServices.UnboxSingle(currentYaw), RuntimeServices.UnboxSingle(targetYaw), 180), -180, 180), cycle(RuntimeServices.UnboxSingle(currentYaw), -180, 180)), -180, 180))
-				}, typeof(MonoBehaviour)), 45)))
+				if (Mathf.Abs(RuntimeServices.UnboxSingle(cycle(RuntimeServices.InvokeBinaryOperator("op_Subtraction", cycle(angle_rotate(currentYaw, targetYaw, 180), -180, 180), cycle(currentYaw, -180, 180)), -180, 180))) < 45)
 				{
 					ram_speed += 0.01f;
 				}
@@ -178,7 +174,7 @@ public class wolf_ai_script : MonoBehaviour
 				}
 				// A faster charge turns more slowly: ram_speed 1 turns at 90 degrees per second,
 				// 1.5 turns at 45, and from 2 up it does not turn.
-				transform.rotation = Quaternion.Euler(0f, RuntimeServices.UnboxSingle(angle_rotate(RuntimeServices.UnboxSingle(currentYaw), RuntimeServices.UnboxSingle(targetYaw), RuntimeServices.UnboxSingle(90f * (2f - Mathf.Min(ram_speed, 2f)) * Time.deltaTime))), 0f);
+				transform.rotation = Quaternion.Euler(0f, RuntimeServices.UnboxSingle(angle_rotate(currentYaw, targetYaw, 90f * (2f - Mathf.Min(ram_speed, 2f)) * Time.deltaTime)), 0f);
 				transform.Translate(Vector3.forward * Time.deltaTime * 4f * ram_speed);
 				if (!(distance_to_man < sight_range))
 				{
@@ -193,7 +189,7 @@ public class wolf_ai_script : MonoBehaviour
 				float targetYaw = transform.rotation.eulerAngles.y;
 				transform.rotation = savedRotation;
 				float currentYaw = transform.rotation.eulerAngles.y;
-				transform.rotation = Quaternion.Euler(0f, RuntimeServices.UnboxSingle(angle_rotate(RuntimeServices.UnboxSingle(currentYaw), RuntimeServices.UnboxSingle(targetYaw), RuntimeServices.UnboxSingle(90f * Time.deltaTime))), 0f);
+				transform.rotation = Quaternion.Euler(0f, RuntimeServices.UnboxSingle(angle_rotate(currentYaw, targetYaw, 90f * Time.deltaTime)), 0f);
 				transform.Translate(Vector3.forward * Time.deltaTime * 2f);
 				if (!(distance_to_man > attack_range * wolfCount))
 				{
@@ -280,18 +276,18 @@ public class wolf_ai_script : MonoBehaviour
 	public virtual float distanceToWolf()
 	{
 		float nearestDistance = float.PositiveInfinity;
-		object offset = null;
-		object sqrDistance = null;
+		Vector3 offset;
+		float sqrDistance;
 		GameObject[] wolves = GameObject.FindGameObjectsWithTag("wolf");
 		int i = 0;
 		int length = wolves.Length;
 		while (i < length)
 		{
 			offset = wolves[i].transform.position - transform.position;
-			sqrDistance = UnityRuntimeServices.GetProperty(offset, "sqrMagnitude");
-			if (RuntimeServices.ToBool(RuntimeServices.InvokeBinaryOperator("op_LessThan", sqrDistance, nearestDistance)) && wolves[i] != gameObject)
+			sqrDistance = offset.sqrMagnitude;
+			if (sqrDistance < nearestDistance && wolves[i] != gameObject)
 			{
-				nearestDistance = RuntimeServices.UnboxSingle(sqrDistance);
+				nearestDistance = sqrDistance;
 			}
 			i++;
 		}
@@ -304,21 +300,20 @@ public class wolf_ai_script : MonoBehaviour
 	public virtual GameObject nearestWolf()
 	{
 		float nearestDistance = float.PositiveInfinity;
-		object offset = null;
-		object sqrDistance = null;
+		Vector3 offset;
+		float sqrDistance;
 		GameObject[] wolves = GameObject.FindGameObjectsWithTag("wolf");
 		GameObject result = null;
 		int i = 0;
-		GameObject[] candidates = wolves;
-		int length = candidates.Length;
+		int length = wolves.Length;
 		while (i < length)
 		{
-			offset = candidates[i].transform.position - transform.position;
-			sqrDistance = UnityRuntimeServices.GetProperty(offset, "sqrMagnitude");
-			if (RuntimeServices.ToBool(RuntimeServices.InvokeBinaryOperator("op_LessThan", sqrDistance, nearestDistance)) && candidates[i] != gameObject)
+			offset = wolves[i].transform.position - transform.position;
+			sqrDistance = offset.sqrMagnitude;
+			if (sqrDistance < nearestDistance && wolves[i] != gameObject)
 			{
-				result = candidates[i];
-				nearestDistance = RuntimeServices.UnboxSingle(sqrDistance);
+				result = wolves[i];
+				nearestDistance = sqrDistance;
 			}
 			i++;
 		}
@@ -327,16 +322,15 @@ public class wolf_ai_script : MonoBehaviour
 	
 	public virtual int FindWolvesNearby()
 	{
-		object offset = null;
+		Vector3 offset;
 		int count = 0;
 		GameObject[] wolves = GameObject.FindGameObjectsWithTag("wolf");
 		int i = 0;
-		GameObject[] candidates = wolves;
-		int length = candidates.Length;
+		int length = wolves.Length;
 		while (i < length)
 		{
-			offset = candidates[i].transform.position - transform.position;
-			if (RuntimeServices.ToBool(RuntimeServices.InvokeBinaryOperator("op_LessThan", UnityRuntimeServices.GetProperty(offset, "sqrMagnitude"), pack_radius)))
+			offset = wolves[i].transform.position - transform.position;
+			if (offset.sqrMagnitude < pack_radius)
 			{
 				count++;
 			}

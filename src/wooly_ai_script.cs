@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using Boo.Lang.Runtime;
 using UnityEngine;
-using UnityScript.Lang;
 
 /// <summary>
 /// The mammoth starts in state 2 (charge). A spear hit moves it to 3 (dying charge), which ends in
@@ -29,7 +28,7 @@ public class wooly_ai_script : MonoBehaviour
 
 	public float ram_speed = 1f;
 
-	public object threat;
+	public GameObject threat;
 
 	public Transform meat;
 
@@ -53,23 +52,17 @@ public class wooly_ai_script : MonoBehaviour
 	{
 		this.threat = this.FindClosestThreat();
 		if (this.threat == null) return;
-		object offset = RuntimeServices.InvokeBinaryOperator("op_Subtraction", UnityRuntimeServices.GetProperty(UnityRuntimeServices.GetProperty(this.threat, "transform"), "position"), this.transform.position);
-		object sqrDistance = UnityRuntimeServices.GetProperty(offset, "sqrMagnitude");
+		Vector3 offset = this.threat.transform.position - this.transform.position;
+		float sqrDistance = offset.sqrMagnitude;
 		if (this.state == 2)
 		{
 			this.animation.CrossFade("charge");
 			Quaternion savedRotation = base.transform.rotation;
-			UnityRuntimeServices.Invoke(base.transform, "LookAt", new object[]
-			{
-				UnityRuntimeServices.GetProperty(UnityRuntimeServices.GetProperty(this.threat, "transform"), "position")
-			}, typeof(MonoBehaviour));
+			base.transform.LookAt(this.threat.transform.position);
 			float targetYaw = base.transform.rotation.eulerAngles.y;
 			base.transform.rotation = savedRotation;
 			float currentYaw = base.transform.rotation.eulerAngles.y;
-			if (RuntimeServices.ToBool(RuntimeServices.InvokeBinaryOperator("op_LessThan", UnityRuntimeServices.Invoke(typeof(Mathf), "Abs", new object[]
-			{
-				(cycle(RuntimeServices.InvokeBinaryOperator("op_Subtraction", cycle(angle_rotate(RuntimeServices.UnboxSingle(currentYaw), RuntimeServices.UnboxSingle(targetYaw), 180), -180, 180), cycle(RuntimeServices.UnboxSingle(currentYaw), -180, 180)), -180, 180))
-			}, typeof(MonoBehaviour)), 45)))
+			if (Mathf.Abs(RuntimeServices.UnboxSingle(cycle(RuntimeServices.InvokeBinaryOperator("op_Subtraction", cycle(angle_rotate(currentYaw, targetYaw, 180), -180, 180), cycle(currentYaw, -180, 180)), -180, 180))) < 45)
 			{
 				this.ram_speed += 0.01f;
 			}
@@ -89,11 +82,11 @@ public class wooly_ai_script : MonoBehaviour
 			// The turn rate is (15–29) × (4.2 − ram_speed) degrees per second. Random.Range with
 			// ints excludes 15. At 4.2 the mammoth cannot turn, and at 0.8 it turns up to about
 			// 98.6 degrees per second.
-			base.transform.rotation = Quaternion.Euler(0f, RuntimeServices.UnboxSingle(angle_rotate(RuntimeServices.UnboxSingle(currentYaw), RuntimeServices.UnboxSingle(targetYaw), RuntimeServices.UnboxSingle((15f + UnityEngine.Random.Range(0, 15)) * (4.2f - this.ram_speed) * Time.deltaTime))), 0f);
+			base.transform.rotation = Quaternion.Euler(0f, RuntimeServices.UnboxSingle(angle_rotate(currentYaw, targetYaw, (15f + UnityEngine.Random.Range(0, 15)) * (4.2f - this.ram_speed) * Time.deltaTime)), 0f);
 			// Within squared distance 600 (about 24.5 units) the mammoth moves at 5.5 × ram_speed,
 			// halved in drift. Farther away it moves at a 2.2 divisor, so ram_speed 4.2 gives 23.1
 			// up close and 10.5 far off.
-			if (RuntimeServices.ToBool(RuntimeServices.InvokeBinaryOperator("op_LessThan", sqrDistance, 600)))
+			if (sqrDistance < 600)
 			{
 				if (!this.drift)
 				{
@@ -113,10 +106,7 @@ public class wooly_ai_script : MonoBehaviour
 		{
 			this.animation.CrossFade("charge");
 			Quaternion savedRotation = base.transform.rotation;
-			UnityRuntimeServices.Invoke(base.transform, "LookAt", new object[]
-			{
-				UnityRuntimeServices.GetProperty(UnityRuntimeServices.GetProperty(this.threat, "transform"), "position")
-			}, typeof(MonoBehaviour));
+			base.transform.LookAt(this.threat.transform.position);
 			float targetYaw = base.transform.rotation.eulerAngles.y;
 			base.transform.rotation = savedRotation;
 			float currentYaw = base.transform.rotation.eulerAngles.y;
@@ -134,7 +124,7 @@ public class wooly_ai_script : MonoBehaviour
 			// After that the mammoth slides straight.
 			if (!(this.death_charge_time < 1.7f))
 			{
-				base.transform.rotation = Quaternion.Euler(0f, RuntimeServices.UnboxSingle(angle_rotate(RuntimeServices.UnboxSingle(currentYaw), RuntimeServices.UnboxSingle(targetYaw), RuntimeServices.UnboxSingle((15f + UnityEngine.Random.Range(0, 15)) * (4.2f - this.ram_speed) * Time.deltaTime))), 0f);
+				base.transform.rotation = Quaternion.Euler(0f, RuntimeServices.UnboxSingle(angle_rotate(currentYaw, targetYaw, (15f + UnityEngine.Random.Range(0, 15)) * (4.2f - this.ram_speed) * Time.deltaTime)), 0f);
 			}
 			if (!this.drift)
 			{

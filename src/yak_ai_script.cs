@@ -23,7 +23,7 @@ public class yak_ai_script : UnityEngine.MonoBehaviour
 	/// Multiplier on run speed, clamped to 0.8..2.2 while charging and to 0.8..2.5 while speared.
 	/// </summary>
 	private float ram_speed = 1f;
-	private object threat;
+	private UnityEngine.GameObject threat;
 	private bool die_sound_played;
 	public UnityEngine.Transform meat;
 	public UnityEngine.Transform skin;
@@ -56,11 +56,11 @@ public class yak_ai_script : UnityEngine.MonoBehaviour
 	{
 		threat = FindClosestThreat();
 		if (threat == null) return;
-		object difference = Boo.Lang.Runtime.RuntimeServices.InvokeBinaryOperator("op_Subtraction", UnityScript.Lang.UnityRuntimeServices.GetProperty(UnityScript.Lang.UnityRuntimeServices.GetProperty(threat, "transform"), "position"), transform.position);
-		object ai_to_threat_distance = UnityScript.Lang.UnityRuntimeServices.GetProperty(difference, "sqrMagnitude");
+		UnityEngine.Vector3 difference = threat.transform.position - transform.position;
+		float ai_to_threat_distance = difference.sqrMagnitude;
 		// Nothing runs, not even the death run, unless the threat is within squared distance 2000
 		// (about 44.7 units).
-		if (Boo.Lang.Runtime.RuntimeServices.ToBool(Boo.Lang.Runtime.RuntimeServices.InvokeBinaryOperator("op_LessThan", ai_to_threat_distance, 2000)))
+		if (ai_to_threat_distance < 2000)
 		{
 			if (state == 0 || state == 1)
 			{
@@ -74,7 +74,7 @@ public class yak_ai_script : UnityEngine.MonoBehaviour
 				}
 				// Example: with sight_range 200 and random_range 50, the yak becomes alert once
 				// the squared distance is 250 or less.
-				if (Boo.Lang.Runtime.RuntimeServices.ToBool(Boo.Lang.Runtime.RuntimeServices.InvokeBinaryOperator("op_LessThanOrEqual", ai_to_threat_distance, (sight_range + (float)random_range)))) state = 5;
+				if (ai_to_threat_distance <= (sight_range + random_range)) state = 5;
 				if (state == 0)
 				{
 					animation.CrossFade("idle");
@@ -107,19 +107,19 @@ public class yak_ai_script : UnityEngine.MonoBehaviour
 				// Moving away is the band between the two thresholds. With random_range 50, that
 				// is 130 < d² < 190. A bear inside the charge threshold falls through to the last
 				// branch and the yak still moves away.
-				if (Boo.Lang.Runtime.RuntimeServices.ToBool(Boo.Lang.Runtime.RuntimeServices.InvokeBinaryOperator("op_LessThan", ai_to_threat_distance, (random_range + avoid_range))) && Boo.Lang.Runtime.RuntimeServices.ToBool(Boo.Lang.Runtime.RuntimeServices.InvokeBinaryOperator("op_GreaterThan", ai_to_threat_distance, (charge_range + (float)random_range))))
+				if (ai_to_threat_distance < (random_range + avoid_range) && ai_to_threat_distance > (charge_range + random_range))
 				{
 					state = 4;
 				}
-				else if (Boo.Lang.Runtime.RuntimeServices.ToBool(Boo.Lang.Runtime.RuntimeServices.InvokeBinaryOperator("op_LessThanOrEqual", ai_to_threat_distance, (charge_range + (float)random_range))) && Boo.Lang.Runtime.RuntimeServices.EqualityOperator(UnityScript.Lang.UnityRuntimeServices.GetProperty(threat, "tag"), "Player"))
+				else if (ai_to_threat_distance <= (charge_range + random_range) && threat.tag == "Player")
 				{
 					state = 2;
 				}
-				else if (Boo.Lang.Runtime.RuntimeServices.ToBool(Boo.Lang.Runtime.RuntimeServices.InvokeBinaryOperator("op_GreaterThanOrEqual", ai_to_threat_distance, (random_range + sight_range))))
+				else if (ai_to_threat_distance >= (random_range + sight_range))
 				{
 					state = 0;
 				}
-				else if (Boo.Lang.Runtime.RuntimeServices.ToBool(Boo.Lang.Runtime.RuntimeServices.InvokeBinaryOperator("op_LessThan", ai_to_threat_distance, (random_range + avoid_range))))
+				else if (ai_to_threat_distance < (random_range + avoid_range))
 				{
 					state = 4;
 				}
@@ -136,25 +136,25 @@ public class yak_ai_script : UnityEngine.MonoBehaviour
 					audio.Play();
 				}
 				// Only the Player is charged; any other threat sends the yak back to alert.
-				if (!Boo.Lang.Runtime.RuntimeServices.EqualityOperator(UnityScript.Lang.UnityRuntimeServices.GetProperty(threat, "tag"), "Player"))
+				if (threat.tag != "Player")
 				{
 					state = 5;
 				}
 				else
 				{
 					animation.CrossFade("run");
-					if (Boo.Lang.Runtime.RuntimeServices.ToBool(Boo.Lang.Runtime.RuntimeServices.InvokeBinaryOperator("op_GreaterThanOrEqual", ai_to_threat_distance, (sight_range + (float)random_range)))) state = 1;
+					if (ai_to_threat_distance >= (sight_range + random_range)) state = 1;
 					// LookAt only reads the target yaw. The old rotation is restored so
 					// angle_rotate can limit how far the yak turns.
 					UnityEngine.Quaternion storeRot = transform.rotation;
-					UnityScript.Lang.UnityRuntimeServices.Invoke(transform, "LookAt", new object[]{UnityScript.Lang.UnityRuntimeServices.GetProperty(UnityScript.Lang.UnityRuntimeServices.GetProperty(threat, "transform"), "position")}, typeof(UnityEngine.MonoBehaviour));
+					transform.LookAt(threat.transform.position);
 					float targetY = transform.rotation.eulerAngles.y;
 					transform.rotation = storeRot;
 					float sourceY = transform.rotation.eulerAngles.y;
 					// angle_rotate with speed 180 always returns the target, so this is the
 					// wrapped yaw gap. Inside 45 degrees the yak speeds up 0.01 per frame;
 					// outside, it slows down.
-					if (Boo.Lang.Runtime.RuntimeServices.ToBool(Boo.Lang.Runtime.RuntimeServices.InvokeBinaryOperator("op_LessThan", UnityScript.Lang.UnityRuntimeServices.Invoke(typeof(UnityEngine.Mathf), "Abs", new object[]{cycle(Boo.Lang.Runtime.RuntimeServices.InvokeBinaryOperator("op_Subtraction", cycle(angle_rotate(sourceY, targetY, 180), -180, 180), cycle(sourceY, -180, 180)), -180, 180)}, typeof(UnityEngine.MonoBehaviour)), 45))) ram_speed += 0.01f;
+					if (UnityEngine.Mathf.Abs(Boo.Lang.Runtime.RuntimeServices.UnboxSingle(cycle(Boo.Lang.Runtime.RuntimeServices.InvokeBinaryOperator("op_Subtraction", cycle(angle_rotate(sourceY, targetY, 180), -180, 180), cycle(sourceY, -180, 180)), -180, 180))) < 45) ram_speed += 0.01f;
 					else ram_speed -= 0.01f;
 					if (!(ram_speed >= 0.8f)) ram_speed = 0.8f;
 					else if (!(ram_speed <= 2.2f)) ram_speed = 2.2f;
@@ -170,7 +170,7 @@ public class yak_ai_script : UnityEngine.MonoBehaviour
 			{
 				animation.CrossFade("walk");
 				UnityEngine.Quaternion storeCurrentRotation = transform.rotation;
-				UnityScript.Lang.UnityRuntimeServices.Invoke(transform, "LookAt", new object[]{UnityScript.Lang.UnityRuntimeServices.GetProperty(UnityScript.Lang.UnityRuntimeServices.GetProperty(threat, "transform"), "position")}, typeof(UnityEngine.MonoBehaviour));
+				transform.LookAt(threat.transform.position);
 				float oppTargetYEulerAngle = transform.rotation.eulerAngles.y - 180;
 				UnityEngine.Quaternion newRotation = transform.rotation;
 				UnityEngine.Vector3 eulerAngleVector = newRotation.eulerAngles;
@@ -182,11 +182,11 @@ public class yak_ai_script : UnityEngine.MonoBehaviour
 				float currentYEulerAngle = transform.rotation.eulerAngles.y;
 				transform.rotation = UnityEngine.Quaternion.Euler(0, Boo.Lang.Runtime.RuntimeServices.UnboxSingle(angle_rotate(currentYEulerAngle, targetYEulerAngle, 90 * UnityEngine.Time.deltaTime)), 0);
 				transform.Translate(UnityEngine.Vector3.forward * UnityEngine.Time.deltaTime * 3.5f);
-				if (Boo.Lang.Runtime.RuntimeServices.ToBool(Boo.Lang.Runtime.RuntimeServices.InvokeBinaryOperator("op_GreaterThanOrEqual", ai_to_threat_distance, (sight_range + (float)random_range))))
+				if (ai_to_threat_distance >= (sight_range + random_range))
 				{
 					state = 1;
 				}
-				else if (Boo.Lang.Runtime.RuntimeServices.ToBool(Boo.Lang.Runtime.RuntimeServices.InvokeBinaryOperator("op_LessThanOrEqual", ai_to_threat_distance, (random_range + charge_range))) && Boo.Lang.Runtime.RuntimeServices.EqualityOperator(UnityScript.Lang.UnityRuntimeServices.GetProperty(threat, "tag"), "Player"))
+				else if (ai_to_threat_distance <= (random_range + charge_range) && threat.tag == "Player")
 				{
 					state = 2;
 				}
@@ -194,13 +194,13 @@ public class yak_ai_script : UnityEngine.MonoBehaviour
 			if (state == 3)
 			{
 				UnityEngine.Quaternion storeCurrentRot = transform.rotation;
-				UnityScript.Lang.UnityRuntimeServices.Invoke(transform, "LookAt", new object[]{UnityScript.Lang.UnityRuntimeServices.GetProperty(UnityScript.Lang.UnityRuntimeServices.GetProperty(threat, "transform"), "position")}, typeof(UnityEngine.MonoBehaviour));
+				transform.LookAt(threat.transform.position);
 				// Despite the name, this is the yaw facing the threat, so a speared yak keeps
 				// running at it.
 				float oppTargetYEulerAngle = transform.rotation.eulerAngles.y;
 				transform.rotation = storeCurrentRot;
 				float storeY = transform.rotation.eulerAngles.y;
-				if (Boo.Lang.Runtime.RuntimeServices.ToBool(Boo.Lang.Runtime.RuntimeServices.InvokeBinaryOperator("op_LessThan", UnityScript.Lang.UnityRuntimeServices.Invoke(typeof(UnityEngine.Mathf), "Abs", new object[]{cycle(Boo.Lang.Runtime.RuntimeServices.InvokeBinaryOperator("op_Subtraction", cycle(angle_rotate(storeY, oppTargetYEulerAngle, 180), -180, 180), cycle(storeY, -180, 180)), -180, 180)}, typeof(UnityEngine.MonoBehaviour)), 65))) ram_speed += 0.01f;
+				if (UnityEngine.Mathf.Abs(Boo.Lang.Runtime.RuntimeServices.UnboxSingle(cycle(Boo.Lang.Runtime.RuntimeServices.InvokeBinaryOperator("op_Subtraction", cycle(angle_rotate(storeY, oppTargetYEulerAngle, 180), -180, 180), cycle(storeY, -180, 180)), -180, 180))) < 65) ram_speed += 0.01f;
 				else ram_speed -= 0.01f;
 				if (!(ram_speed >= 0.8f)) ram_speed = 0.8f;
 				else if (!(ram_speed <= 2.5f)) ram_speed = 2.5f;
@@ -319,7 +319,7 @@ public class yak_ai_script : UnityEngine.MonoBehaviour
 	public virtual UnityEngine.GameObject FindClosestThreat()
 	{
 		float minimum_distance = UnityEngine.Mathf.Infinity;
-		object other_threats_in_scene = null;
+		float sqr_distance;
 		UnityEngine.GameObject minimum = null;
 		UnityEngine.GameObject player = UnityEngine.GameObject.FindGameObjectWithTag("Player");
 		if (player == null) return null;
@@ -334,11 +334,11 @@ public class yak_ai_script : UnityEngine.MonoBehaviour
 			for (int i = 0; i < bear_array.Length; i++)
 			{
 				diff = bear_array[i].transform.position - transform.position;
-				other_threats_in_scene = UnityScript.Lang.UnityRuntimeServices.GetProperty(diff, "sqrMagnitude");
-				if (Boo.Lang.Runtime.RuntimeServices.ToBool(Boo.Lang.Runtime.RuntimeServices.InvokeBinaryOperator("op_LessThan", other_threats_in_scene, minimum_distance)))
+				sqr_distance = diff.sqrMagnitude;
+				if (sqr_distance < minimum_distance)
 				{
 					minimum = bear_array[i];
-					minimum_distance = Boo.Lang.Runtime.RuntimeServices.UnboxSingle(other_threats_in_scene);
+					minimum_distance = sqr_distance;
 				}
 			}
 			// Ties go to the bear. With no bears, minimum_distance stays Infinity and the player
@@ -351,20 +351,21 @@ public class yak_ai_script : UnityEngine.MonoBehaviour
 		}
 	}
 	
-	[Boo.Lang.DuckTypedAttribute()]
-	public virtual object FindClosestHeardMember()
+	public virtual UnityEngine.GameObject FindClosestHerdMember()
 	{
 		float minimum_distance = UnityEngine.Mathf.Infinity;
-		object minimum = null, other_threats_in_scene = null, diff = null;
+		UnityEngine.GameObject minimum = null;
+		float sqr_distance;
+		UnityEngine.Vector3 diff;
 		UnityEngine.GameObject[] yak_array = UnityEngine.GameObject.FindGameObjectsWithTag("yak");
 		for (int i = 0; i < yak_array.Length; i++)
 		{
 			diff = yak_array[i].transform.position - transform.position;
-			other_threats_in_scene = UnityScript.Lang.UnityRuntimeServices.GetProperty(diff, "sqrMagnitude");
-			if (Boo.Lang.Runtime.RuntimeServices.ToBool(Boo.Lang.Runtime.RuntimeServices.InvokeBinaryOperator("op_LessThan", other_threats_in_scene, minimum_distance)) && yak_array[i] != gameObject)
+			sqr_distance = diff.sqrMagnitude;
+			if (sqr_distance < minimum_distance && yak_array[i] != gameObject)
 			{
 				minimum = yak_array[i];
-				minimum_distance = Boo.Lang.Runtime.RuntimeServices.UnboxSingle(other_threats_in_scene);
+				minimum_distance = sqr_distance;
 			}
 		}
 		return minimum;

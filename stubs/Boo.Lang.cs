@@ -1,7 +1,6 @@
 // Stand-in for Boo.Lang, the runtime helpers that compiled UnityScript calls: not the real library,
 // written from what src/ calls.
 using System;
-using System.Reflection;
 
 namespace Boo.Lang
 {
@@ -20,12 +19,9 @@ namespace Boo.Lang.Runtime
 			{
 				case "op_Addition": return a + b;
 				case "op_Subtraction": return a - b;
-				case "op_Multiply": return a * b;
 				case "op_Modulus": return a % b;
 				case "op_LessThan": return a < b;
-				case "op_LessThanOrEqual": return a <= b;
 				case "op_GreaterThan": return a > b;
-				case "op_GreaterThanOrEqual": return a >= b;
 			}
 			throw new MissingMethodException(operatorName);
 		}
@@ -45,21 +41,5 @@ namespace Boo.Lang.Runtime
 		}
 
 		public static float UnboxSingle(object value) { return Convert.ToSingle(value); }
-
-		public static bool EqualityOperator(object lhs, object rhs)
-		{
-			if (lhs is IConvertible && rhs is IConvertible && !(lhs is string) && !(rhs is string)) return Convert.ToDouble(lhs) == Convert.ToDouble(rhs);
-			return Equals(lhs, rhs);
-		}
-
-		// On a boxed struct the box itself is changed.
-		public static void SetProperty(object target, string name, object value)
-		{
-			var type = target.GetType();
-			var property = type.GetProperty(name);
-			if (property != null) { property.SetValue(target, Convert.ChangeType(value, property.PropertyType)); return; }
-			var field = type.GetField(name);
-			field.SetValue(target, Convert.ChangeType(value, field.FieldType));
-		}
 	}
 }
