@@ -170,26 +170,26 @@ public class backpack : MonoBehaviour
 		//tutorial
 		if (GameObject.FindGameObjectsWithTag("tut").Length == 0 && warmth < 50 && cold_before == false) {
 			cold_before = true;
-			GameObject splash_screen2 = new GameObject ();
-			Component a2 = splash_screen2.AddComponent("splash_screen_script");
-			splash_screen2.transform.tag = "tut";
-			((splash_screen_script)a2.GetComponent("splash_screen_script")).splash_texture = tut_need_coat;	
+			GameObject alert_area = new GameObject ();
+			Component alert = alert_area.AddComponent("splash_screen_script");
+			alert_area.transform.tag = "tut";
+			alert.GetComponent<splash_screen_script>().splash_texture = tut_need_coat;	
 		}
 		
 		if (GameObject.FindGameObjectsWithTag("tut").Length == 0 && warmth < 5 && froze_before == false) {
-			GameObject splash_screen = new GameObject ();
+			GameObject alert_area = new GameObject ();
 			froze_before = true;
-			Component a = splash_screen.AddComponent("splash_screen_script");
-			splash_screen.transform.tag = "tut";
-			((splash_screen_script)a.GetComponent("splash_screen_script")).splash_texture = tut_froze;	
+			Component alert = alert_area.AddComponent("splash_screen_script");
+			alert_area.transform.tag = "tut";
+			alert.GetComponent<splash_screen_script>().splash_texture = tut_froze;	
 		}
 		
 		if (GameObject.FindGameObjectsWithTag("tut").Length == 0 && stamina < 90 && eat_before == false) {
-			GameObject splash_screen3 = new GameObject ();
+			GameObject alert_area = new GameObject ();
 			eat_before = true;
-			Component a3 = splash_screen3.AddComponent("splash_screen_script");
-			splash_screen3.transform.tag = "tut";
-			((splash_screen_script)a3.GetComponent("splash_screen_script")).splash_texture = tut_eat;	
+			Component alert = alert_area.AddComponent("splash_screen_script");
+			alert_area.transform.tag = "tut";
+			alert.GetComponent<splash_screen_script>().splash_texture = tut_eat;	
 		}
 		
 		//open 

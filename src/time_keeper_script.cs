@@ -46,11 +46,11 @@ public class time_keeper_script : MonoBehaviour
         // depends on frame rate.
         if ( dt < 45 )
         {
-            GameObject[] l = GameObject.FindGameObjectsWithTag("light");
+            GameObject[] lights = GameObject.FindGameObjectsWithTag("light");
 
-            foreach ( GameObject light in l )
+            foreach ( GameObject light in lights )
             {
-                light.gameObject.light.intensity = light.gameObject.light.intensity / 1.001f;
+                light.light.intensity = light.light.intensity / 1.001f;
             }
             backpack.cold_factor *= 1.05f;
             particleSystem.emissionRate = particleSystem.emissionRate * 1.002f;
@@ -65,11 +65,11 @@ public class time_keeper_script : MonoBehaviour
         // fog clearing above 585.
         if ( dt > 555 )
         {
-            GameObject[] l = GameObject.FindGameObjectsWithTag("light");
+            GameObject[] lights = GameObject.FindGameObjectsWithTag("light");
 
-            foreach ( GameObject light in l )
+            foreach ( GameObject light in lights )
             {
-                light.gameObject.light.intensity = light.gameObject.light.intensity * 1.001f;
+                light.light.intensity = light.light.intensity * 1.001f;
             }
             backpack.cold_factor /= 1.05f;
             particleSystem.emissionRate = particleSystem.emissionRate / 1.002f;

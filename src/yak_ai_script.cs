@@ -195,16 +195,15 @@ public class yak_ai_script : UnityEngine.MonoBehaviour
 			{
 				UnityEngine.Quaternion storeCurrentRot = transform.rotation;
 				transform.LookAt(threat.transform.position);
-				// Despite the name, this is the yaw facing the threat, so a speared yak keeps
-				// running at it.
-				float oppTargetYEulerAngle = transform.rotation.eulerAngles.y;
+				// The yaw facing the threat, so a speared yak keeps running at it.
+				float targetYEulerAngle = transform.rotation.eulerAngles.y;
 				transform.rotation = storeCurrentRot;
 				float storeY = transform.rotation.eulerAngles.y;
-				if (UnityEngine.Mathf.Abs(Boo.Lang.Runtime.RuntimeServices.UnboxSingle(cycle(Boo.Lang.Runtime.RuntimeServices.InvokeBinaryOperator("op_Subtraction", cycle(angle_rotate(storeY, oppTargetYEulerAngle, 180), -180, 180), cycle(storeY, -180, 180)), -180, 180))) < 65) ram_speed += 0.01f;
+				if (UnityEngine.Mathf.Abs(Boo.Lang.Runtime.RuntimeServices.UnboxSingle(cycle(Boo.Lang.Runtime.RuntimeServices.InvokeBinaryOperator("op_Subtraction", cycle(angle_rotate(storeY, targetYEulerAngle, 180), -180, 180), cycle(storeY, -180, 180)), -180, 180))) < 65) ram_speed += 0.01f;
 				else ram_speed -= 0.01f;
 				if (!(ram_speed >= 0.8f)) ram_speed = 0.8f;
 				else if (!(ram_speed <= 2.5f)) ram_speed = 2.5f;
-				transform.rotation = UnityEngine.Quaternion.Euler(0, Boo.Lang.Runtime.RuntimeServices.UnboxSingle(angle_rotate(storeY, oppTargetYEulerAngle, 105 * (2.5f - ram_speed) * UnityEngine.Time.deltaTime)), 0);
+				transform.rotation = UnityEngine.Quaternion.Euler(0, Boo.Lang.Runtime.RuntimeServices.UnboxSingle(angle_rotate(storeY, targetYEulerAngle, 105 * (2.5f - ram_speed) * UnityEngine.Time.deltaTime)), 0);
 				transform.Translate(UnityEngine.Vector3.forward * UnityEngine.Time.deltaTime * 5.5f * ram_speed);
 				death_charge_time -= UnityEngine.Time.deltaTime;
 				// The run loop stops restarting once the death sound has played.
