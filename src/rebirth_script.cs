@@ -14,12 +14,12 @@ public rebirth_script()
 /// Pressing Jer skips the countdown. Both paths write the same start state and load Town.
 /// </summary>
 public virtual void  Update (){
-float spawn_loc = 0.2f;
+float spawn_y = 0.2f;
 if (Input.GetButtonDown("Jer")) {
 	PlayerPrefs.SetInt("load", 1);
 	PlayerPrefs.SetInt("x", 0);
 	// (int)0.2f truncates, so y is stored as 0.
-	PlayerPrefs.SetInt("y", (int)spawn_loc);
+	PlayerPrefs.SetInt("y", (int)spawn_y);
     PlayerPrefs.SetInt("z", 100);
 	PlayerPrefs.SetInt("room", 0);
 	PlayerPrefs.SetInt("lifestage", 1);
@@ -31,7 +31,7 @@ if (myTimer >0)
 if (myTimer <= 0){
         PlayerPrefs.SetInt("load", 1);
 		PlayerPrefs.SetInt("x", 0);
-		PlayerPrefs.SetInt("y", (int)spawn_loc);
+		PlayerPrefs.SetInt("y", (int)spawn_y);
         PlayerPrefs.SetInt("z", 100);
 		PlayerPrefs.SetInt("room", 0);
 		PlayerPrefs.SetInt("lifestage", 1);
