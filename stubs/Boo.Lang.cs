@@ -32,13 +32,8 @@ namespace Boo.Lang.Runtime
 			return -(dynamic)operand;
 		}
 
-		public static bool ToBool(object value)
-		{
-			if (value == null) return false;
-			if (value is bool) return (bool)value;
-			if (value is IConvertible && !(value is string)) return Convert.ToDouble(value) != 0;
-			return true;
-		}
+		// src/ only tests the results of comparisons.
+		public static bool ToBool(object value) { return (bool)value; }
 
 		public static float UnboxSingle(object value) { return Convert.ToSingle(value); }
 	}
